@@ -19,7 +19,6 @@ using Newtonsoft.Json.Linq;
 using Rhino;
 using Rhino.Display;
 using Rhino.Geometry;
-using Rhino.Render;
 using Tgk.Core;
 using Tgk.Http;
 using Color = System.Drawing.Color;

@@ -1,14 +1,16 @@
 /*
- * Records a successful sign-in for the current user and switches the active document to metres
- * when Rhino loads the plug-in. The constructor publishes each new instance through the static
- * Instance property, which other code uses to reach the plug-in.
+ * Records a successful sign-in for the current user, switches the active document to metres and
+ * registers the settings panel when Rhino loads the plug-in. The constructor publishes each new
+ * instance through the static Instance property, which other code uses to reach the plug-in.
  */
 using Rhino;
 using Rhino.Commands;
 using Rhino.Geometry;
 using Rhino.PlugIns;
+using Rhino.UI;
 using Tgk.Core.Extensions;
 using DorroNex.Views;
+using DorroNex.Commands;
 namespace DorroNex
 {
     public class DorroNexPlugin : PlugIn
@@ -34,6 +36,8 @@ namespace DorroNex
 
             // 设置Rhino模型单位为米，确保所有UI输入都是米为单位
             RhinoDoc.ActiveDoc.ModelUnitSystem = UnitSystem.Meters;
+
+            Panels.RegisterPanel(this, typeof(SampleCsWpfPanelHost), "IxvirenLBT", null);
             
             // Loading always reports success, because no path in OnLoad returns a failure code.
             return LoadReturnCode.Success;

@@ -11,7 +11,7 @@ using Rhino.Input;
 using Rhino.Input.Custom;
 using Rhino.DocObjects;
 using System;
-using static Common;
+using static DorroNex.Common;
 using System.Collections.Generic;
 using System.Drawing;
 using Rhino.DocObjects.Tables;

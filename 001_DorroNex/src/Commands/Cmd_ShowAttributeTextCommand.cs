@@ -13,7 +13,7 @@ using System.Drawing;
 using Rhino.Geometry;
 using Rhino.Input;
 using Rhino.Input.Custom;
-using static Common;
+using static DorroNex.Common;
 
 namespace DorroNex.Commands
 {

@@ -10,7 +10,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Runtime.ConstrainedExecution;
 using System.Text.Json;
 using static Eto.Forms.Control;
-using static DorroNex.View.Dialog_AddRecipePara;
 
 namespace DorroNex.Models
 {

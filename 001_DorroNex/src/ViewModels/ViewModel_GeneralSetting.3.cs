@@ -9,7 +9,6 @@ using Rhino;
 using Rhino.UI;
 using Newtonsoft.Json;
 using Tgk.Core;
-using RhinoWindows.Commands;
 using Tgk.Http;
 using System.Windows;
 using System.Net.Http;

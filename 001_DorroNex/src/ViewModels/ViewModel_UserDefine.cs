@@ -426,7 +426,7 @@ namespace DorroNex.ViewModels
                         bool _t = Enum.TryParse(typeof(ModifiersType), SelectValue.ToString(), true, out object _p);
                         if (_t)
                         {
-                            _strvalue = GetModifiersName((ModifiersType)_p);
+                            _strvalue = Common.GetModifiersName((ModifiersType)_p);
                         }
                         else
                         {
@@ -437,7 +437,7 @@ namespace DorroNex.ViewModels
                     case UDFItme.ModifiersSet:
                         // ModifiersSet choices are listed as ModifiersSetType names, so the text
                         // is parsed back to the enum and mapped through GetModifiersSetName.
-                        _strvalue = GetModifiersSetName((ModifiersSetType)Enum.Parse(typeof(ModifiersSetType), _strvalue));
+                        _strvalue = Common.GetModifiersSetName((ModifiersSetType)Enum.Parse(typeof(ModifiersSetType), _strvalue));
 
                         break;
                     case UDFItme.Construction:

@@ -33,6 +33,7 @@ namespace DorroNex.Views
         public GeneralSetting(uint documentSerialNumber)
         {
             InitializeComponent();
+            DataContext = new ViewModel_GeneralSetting(documentSerialNumber);
         }
 
         private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)

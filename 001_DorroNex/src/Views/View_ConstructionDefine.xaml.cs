@@ -3,7 +3,6 @@
  * and closes when its close button is clicked.
  */
 using System.Windows;
-using DorroNex.Entities;
 using DorroNex.Services;
 using DorroNex.ViewModels;
 

@@ -3,7 +3,6 @@
  * the window.
  */
 using System.Windows;
-using DorroNex.Entities;
 
 namespace DorroNex.Views
 {

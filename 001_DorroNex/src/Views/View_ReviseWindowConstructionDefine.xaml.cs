@@ -3,7 +3,6 @@
  * code; the close button closes it.
  */
 using System.Windows;
-using DorroNex.Entities;
 namespace DorroNex.Views
 {
     public partial class View_ReviseWindowConstructionDefine : Window

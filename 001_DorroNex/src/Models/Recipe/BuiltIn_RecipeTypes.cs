@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using DorroNex.Function;
 using DorroNex.Models.Recipe;
-using DorroNex.View;
 using static DorroNex.Models.Recipe.Model_RecipeBase;
 
 namespace DorroNex.Models.Recipe
@@ -641,6 +640,38 @@ namespace DorroNex.Models.Recipe
              )
         {
             this.GroupName = light;
+        }
+    }
+
+    /// <summary>
+    /// 反射时长评估
+    /// </summary>
+    public class Recipe_SunReflection : Model_RecipeBase
+    {
+        public Recipe_SunReflection()
+            : base(
+                 type: RecipeType.SunReflection,
+                 command: "ixviren_sun_reflection",
+                 description: "反射时长评估"
+             )
+        {
+            this.GroupName = light;
+        }
+    }
+
+    /// <summary>
+    /// 室外环境舒适度评价【UTCI模型】(热力图|全年比例)
+    /// </summary>
+    public class Recipe_UTCIHeatMap : Model_RecipeBase
+    {
+        public Recipe_UTCIHeatMap()
+            : base(
+                 type: RecipeType.UTCIHeatMap,
+                 command: "ixviren_utci_heatmap",
+                 description: "室外环境舒适度评价【UTCI模型】(热力图|全年比例)"
+             )
+        {
+            this.GroupName = hot;
         }
     }
 }

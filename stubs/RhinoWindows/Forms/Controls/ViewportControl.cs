@@ -1,0 +1,10 @@
+/*
+ * Stand-in for RhinoWindows' RhinoWindows.Forms.Controls.ViewportControl, the WinForms control in
+ * which Rhino draws a viewport. The renderer is not rebuilt, so this is a blank control.
+ */
+namespace RhinoWindows.Forms.Controls
+{
+    public class ViewportControl : System.Windows.Forms.Control
+    {
+    }
+}
