@@ -17,8 +17,9 @@ namespace DorroNex.Tests
         internal static void IsolateUserFolders()
         {
             string root = Path.Combine(Path.GetTempPath(), "dorronex-tests-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
+            // .NET on Linux answers "" for a special folder that does not exist yet.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(root, "config")).FullName);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(root, "data")).FullName);
         }
     }
 }

@@ -292,11 +292,11 @@ namespace DorroNex.ViewModels
         {
             get
             {
-                // Returns empty until all six construction JObjects have been cached by reading
-                // ValueOfItems with Construction selected.
+                // Returns empty until the construction JObjects have been cached by reading
+                // ValueOfItems with Construction selected. The user's two exported libraries may
+                // not exist, as ValueOfItems allows, so they are searched only when present.
                 if (OpaqueConstructionJObject == null || WindowConstructionJObject == null ||
-                    _09J908ConstructionJObject == null || RISNConstructionJObject == null ||
-                    IxvirenConstructionJObject == null || IxvirenRevisedConstructionJObject == null)
+                    _09J908ConstructionJObject == null || RISNConstructionJObject == null)
                 {
                     return string.Empty;
                 }
@@ -311,9 +311,9 @@ namespace DorroNex.ViewModels
                     return res3["materials"].ToString();
                 if (RISNConstructionJObject.TryGetValue(this.SelectValue, out var res4))
                     return res4["materials"].ToString();
-                if (IxvirenConstructionJObject.TryGetValue(this.SelectValue, out var res5))
+                if (IxvirenConstructionJObject != null && IxvirenConstructionJObject.TryGetValue(this.SelectValue, out var res5))
                     return res5["materials"].ToString();
-                if (IxvirenRevisedConstructionJObject.TryGetValue(this.SelectValue, out var res6))
+                if (IxvirenRevisedConstructionJObject != null && IxvirenRevisedConstructionJObject.TryGetValue(this.SelectValue, out var res6))
                     return res6["materials"].ToString();
                 return string.Empty;
             }
