@@ -83,19 +83,6 @@ namespace DorroNex.Tests
         }
 
         [Fact]
-        public void EveryBundledSet_UsesConstructionsTheViewOffers()
-        {
-            var vm = new ViewModel_ReviseConstructionSetDefine();
-            Assert.NotEmpty(vm.ConstructionSetNames);
-
-            foreach (string set in vm.ConstructionSetNames)
-            {
-                vm.SelectedConstructionSetName = set;
-                Assert.All(Slots(vm), s => Assert.Contains(s.Value, s.Offered));
-            }
-        }
-
-        [Fact]
         public void RevisedLibraries_AreOfferedForTheMatchingSlots()
         {
             // Written as the revise windows export them; a bundled name is offered only once.

@@ -21,7 +21,7 @@ namespace DorroNex.Tests
         [Fact]
         public void J1_OnLoad_SetsMetres_LogsSignIn_RegistersPanel()
         {
-            string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "Tgk", "login.log");
+            string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Tgk", "login.log");
             int before = File.Exists(log) ? File.ReadAllLines(log).Length : 0;
             Panels.Registered.Clear(); // earlier tests' loads registered it already
 
