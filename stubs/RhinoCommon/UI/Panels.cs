@@ -47,16 +47,7 @@ namespace Rhino.UI
 
     public class ShowPanelEventArgs : EventArgs
     {
-        internal ShowPanelEventArgs(Guid panelId, uint documentSerialNumber, bool show)
-        {
-            PanelId = panelId;
-            DocumentSerialNumber = documentSerialNumber;
-            Show = show;
-        }
-
-        public Guid PanelId { get; }
         public uint DocumentSerialNumber { get; }
-        public bool Show { get; }
     }
 
     public static class RhinoEtoApp
