@@ -258,6 +258,8 @@ namespace DorroNex.ViewModels
             {
                 if (_rhinoViewport != null)
                 {
+                    // Rhino asks where to save the image.
+                    RhinoApp.RunScript("!_ViewCaptureToFile", false);
                     ViewportStatus = "EXPORT COMPLETE";
                 }
             }
@@ -275,6 +277,7 @@ namespace DorroNex.ViewModels
             {
                 if (_rhinoViewport != null)
                 {
+                    RhinoApp.RunScript("!_-ViewCaptureToClipboard _Enter", false);
                     ViewportStatus = "CAPTURE COMPLETE";
                 }
             }
@@ -345,6 +348,7 @@ namespace DorroNex.ViewModels
                     // 创建一个简单的视口控件来显示Rhino内容
                     var viewportControl = new RhinoWindows.Forms.Controls.ViewportControl();
                     viewportControl.Size = new System.Drawing.Size(800, 600);
+                    _rhinoViewport = viewportControl.Viewport;
                     
                     formsHost.Child = viewportControl;
                     

@@ -1,6 +1,6 @@
 /*
- * Stand-in for RhinoCommon's Rhino.Display.RhinoViewport. The plug-in only declares a field of
- * this type; views are not rebuilt here.
+ * Stand-in for RhinoCommon's Rhino.Display.RhinoViewport. The plug-in only keeps the viewport of a
+ * ViewportControl; views are not rebuilt here.
  */
 namespace Rhino.Display
 {
