@@ -27,6 +27,7 @@ namespace DorroNex.Tests
 
             // Back to the baseline, then another edit: only the properties still changed are named.
             brick.Conductivity = 0.9;
+            Assert.Equal(("Brick", "Brick"), (brick.Display_name, brick.Identifier));
             brick.Density = 2000;
             Assert.Equal("Brick_density", brick.Display_name);
             Assert.Equal("Brick_density", brick.Identifier);
@@ -43,6 +44,14 @@ namespace DorroNex.Tests
 
             Assert.Equal("Glass_shgc0.5", glass.Display_name);
             Assert.Equal("Glass_shgc0.5", glass.Identifier);
+
+            // A second value replaces the first one's suffix; a value set back to the saved one
+            // drops its suffix and leaves the others.
+            glass.Shgc = 0.4;
+            glass.Vt = 0.8;
+            Assert.Equal(("Glass_shgc0.4_vt0.8", "Glass_shgc0.4_vt0.8"), (glass.Display_name, glass.Identifier));
+            glass.Shgc = 0.6;
+            Assert.Equal(("Glass_vt0.8", "Glass_vt0.8"), (glass.Display_name, glass.Identifier));
         }
 
         [Fact]

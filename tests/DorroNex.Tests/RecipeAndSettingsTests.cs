@@ -6,6 +6,7 @@
  * its constructor saves into it, so each test runs with a fresh temporary current directory.
  */
 using System.ComponentModel;
+using System.Globalization;
 using System.Reflection;
 using DorroNex.Models.Recipe;
 using DorroNex.ViewModels;
@@ -126,6 +127,10 @@ namespace DorroNex.Tests
             Assert.Equal(12.5.ToString(), doc.Strings.GetValue("DorroNex_North"));
             Assert.Equal("3", doc.Strings.GetValue("DorroNex_StartMon"));
             Assert.Equal("8", doc.Strings.GetValue("DorroNex_CpuNumber"));
+
+            // The next panel reads the working dir's file, not the older one in C:\dorronex that
+            // the first panel wrote before the working dir was chosen.
+            Assert.Equal(12.5, new ViewModel_GeneralSetting(doc.RuntimeSerialNumber).North);
         }
 
         [Fact]
@@ -142,7 +147,8 @@ namespace DorroNex.Tests
             File.Delete(Path.Combine(root, @"C:\dorronex", "tgklbtpro.json"));
             File.Delete(Path.Combine(workingDir, "tgklbtpro.json"));
 
-            var second = new ViewModel_GeneralSetting(doc.RuntimeSerialNumber);
+            // Opened where the decimal separator is a comma, the document still reads 12.5.
+            var second = InCommaCulture(() => new ViewModel_GeneralSetting(doc.RuntimeSerialNumber));
 
             Assert.Equal(workingDir, second.WorkingDir);
             Assert.Equal(12.5, second.North);
@@ -175,9 +181,29 @@ namespace DorroNex.Tests
             settings.WorkingDir = Path.Combine(root, "work");
             settings.Groundref = 0.35;
 
-            HostSession.Capture(() => settings.GroundRefToRhinoCommand.Execute(null));
+            InCommaCulture(() => HostSession.Capture(() => settings.GroundRefToRhinoCommand.Execute(null)));
 
-            Assert.Equal(0.35.ToString(), doc.Strings.GetValue("groundref"));
+            // Stored the same whatever the culture, and read back as written.
+            Assert.Equal("0.35", doc.Strings.GetValue("groundref"));
+            Assert.Equal(0.35, InCommaCulture(() => new ViewModel_RadianceAnalyzeParameters()).Rp.GroundReflectance);
+        }
+
+        /// <summary>Runs the function with a current culture whose decimal separator is a comma.</summary>
+        private static T InCommaCulture<T>(Func<T> function)
+        {
+            CultureInfo previous = CultureInfo.CurrentCulture;
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = comma;
+            try
+            {
+                return function();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = previous;
+            }
         }
     }
 }

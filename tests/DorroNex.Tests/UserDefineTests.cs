@@ -109,6 +109,18 @@ namespace DorroNex.Tests
         }
 
         [Fact]
+        public void Modifiers_ListsTheBuiltInNamesWithoutAUserModifiersFolder()
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+                "ladybug_tools", "standards", "modifiers");
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+
+            var vm = new ViewModel_UserDefine { SelectedStatus = UDFItme.Modifiers };
+
+            Assert.Equal(Enum.GetNames(typeof(ModifiersType)), vm.ValueOfItems);
+        }
+
+        [Fact]
         public void ExportedUserLibraries_AreListedAndTheirMaterialsShown()
         {
             // The constructions shaped as ViewModel_ConstructionDefine and ViewModel_ReviseConstructionDefine

@@ -30,6 +30,11 @@ namespace DorroNex.Commands
         ///<summary>命令的唯一实例。</summary>
         public static Command_SplitByFloors Instance { get; private set; }
 
+        /// <summary>
+        /// The floor number of each piece that SplitBrepByFloors returns, in the same order.
+        /// </summary>
+        private readonly List<int> pieceFloorNumbers = new List<int>();
+
         ///<returns>显示在 Rhino 命令行上的指令名称。</returns>
         public override string EnglishName => "ixviren_splitbyfloors";
 
@@ -108,20 +113,20 @@ namespace DorroNex.Commands
             RhinoApp.WriteLine($"成功切分出 {splitBreps.Count} 个楼层");
 
             // 将切分后的Brep添加到Rhino文档
-            int floorNum = 1;
+            int pieceIndex = 0;
             foreach (var newBrep in splitBreps)
             {
                 // Each slice gets a copy of the source object's attributes, so it keeps FloorInf
-                // and other user text. It then gets a FloorNumber counting from 1 in bottom-to-top
-                // order; empty levels are skipped, so the numbers count pieces, not planned
-                // levels.
+                // and other user text. It then gets the FloorNumber of its level, counting from 1
+                // in bottom-to-top order; the pieces of one level share it, and empty levels are
+                // skipped, so the numbers count the levels that hold pieces, not planned levels.
                 Guid newObjectId = doc.Objects.AddBrep(newBrep, objrefs[0].Object().Attributes);
                 RhinoObject newObject = doc.Objects.Find(newObjectId);
                 
                 // 复制原始对象的属性
-                newObject.Attributes.SetUserString("FloorNumber", floorNum.ToString());
+                newObject.Attributes.SetUserString("FloorNumber", pieceFloorNumbers[pieceIndex].ToString());
                 newObject.CommitChanges();
-                floorNum++;
+                pieceIndex++;
             }
 
             // 隐藏原始对象
@@ -246,6 +251,7 @@ namespace DorroNex.Commands
             RhinoApp.WriteLine($"计划切分 {slicingHeights.Count} 层"); 
 
             List<Brep> splitBreps = new List<Brep>();
+            pieceFloorNumbers.Clear();
             double currentZ = bbox.Min.Z;
 
             for (int i = 0; i < slicingHeights.Count; i++)
@@ -274,8 +280,8 @@ namespace DorroNex.Commands
                     continue; 
                 }
 
-                // Only the first intersection result is kept; if a level cuts the solid into
-                // several separate pieces, only one of them is used.
+                // Every valid intersection result is kept, so a level that cuts the solid into
+                // several separate pieces (two wings, say) keeps them all under one floor number.
                 Brep[] intersected = Brep.CreateBooleanIntersection(
                     new Brep[] { originalBrep }, 
                     new Brep[] { sliceBrep }, 
@@ -283,7 +289,10 @@ namespace DorroNex.Commands
 
                 if (intersected != null && intersected.Length > 0 && intersected[0].IsValid)
                 {
-                    splitBreps.Add(intersected[0]);
+                    Brep[] pieces = intersected.Where(b => b.IsValid).ToArray();
+                    splitBreps.AddRange(pieces);
+                    int floorNumber = pieceFloorNumbers.Count == 0 ? 1 : pieceFloorNumbers[pieceFloorNumbers.Count - 1] + 1;
+                    pieceFloorNumbers.AddRange(Enumerable.Repeat(floorNumber, pieces.Length));
                     RhinoApp.WriteLine($"第 {i + 1} 层提取成功: Z={currentZ:F3} ~ {levelTopZ:F3}");
                 }
                 else
@@ -298,7 +307,11 @@ namespace DorroNex.Commands
             splitBreps = splitBreps.Where(b => b != null && b.IsValid).ToList();
             // When no slice succeeds, a copy of the whole solid is returned, so RunCommand adds
             // one piece rather than failing.
-            if (splitBreps.Count == 0) splitBreps.Add(originalBrep.DuplicateBrep());
+            if (splitBreps.Count == 0)
+            {
+                splitBreps.Add(originalBrep.DuplicateBrep());
+                pieceFloorNumbers.Add(1);
+            }
 
             return splitBreps;
         }

@@ -210,9 +210,9 @@ namespace DorroNex.ViewModels
             if (_originalValues.ContainsKey(nameof(Roughness)) && !Equals(_roughness, _originalValues[nameof(Roughness)]))
                 modifications.Add(nameof(Roughness));
 
-            // When no property differs from the baseline, the name and identifier are left exactly
-            // as they are.
-            if (modifications.Count > 0)
+            // Once a baseline exists, the suffixes are rebuilt on every edit, so a property set
+            // back to its saved value loses its suffix; before that the names are left as they are.
+            if (_originalValues.Count > 0)
             {
                 string newDisplayName = _display_name;
                 string newIdentifier = _identifier;

@@ -21,6 +21,7 @@ using DorroNex.Models;
 using DorroNex.Models.Recipe;
 using DorroNex.Views;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -74,9 +75,9 @@ namespace DorroNex.ViewModels
 
         /// <summary>
         /// Order matters here. Document entries come first, so a WorkingDir stored in the document
-        /// decides the second JSON location checked. The file in C:\dorronex wins whenever it
-        /// exists, and the WorkingDir copy is tried only when it does not. With the default
-        /// WorkingDir, both branches name the same file.
+        /// decides which JSON file is read. The file in WorkingDir, where every change is saved,
+        /// wins whenever it exists, and the file in C:\dorronex is read only when it does not. With
+        /// the default WorkingDir, both branches name the same file.
         /// </summary>
         private void LoadSettings()
         {
@@ -86,7 +87,8 @@ namespace DorroNex.ViewModels
 
                 string destDIR = @"C:\dorronex";
                 string exportjsonfile_copy = Path.Combine(destDIR, "tgklbtpro.json");
-                if (File.Exists(exportjsonfile_copy))
+                if (File.Exists(exportjsonfile_copy) &&
+                    (string.IsNullOrEmpty(WorkingDir) || !File.Exists(Path.Combine(WorkingDir, "tgklbtpro.json"))))
                 {
                     LoadFromJson(exportjsonfile_copy);
                 }
@@ -169,10 +171,10 @@ namespace DorroNex.ViewModels
                     StatPath = statPath;
 
                 string northStr = doc.Strings.GetValue("DorroNex_North");
-                // RhinoToRhino writes numbers with ToString and they are read back here with
-                // TryParse, both in the current culture. A stored 12.5 therefore comes back as
-                // 12.5 as long as the culture has not changed between save and load.
-                if (!string.IsNullOrEmpty(northStr) && double.TryParse(northStr, out double north))
+                // RhinoToRhino writes decimal numbers in the invariant culture and they are read
+                // back here the same way, so a stored 12.5 comes back as 12.5 whatever culture
+                // saved or opens the document.
+                if (!string.IsNullOrEmpty(northStr) && double.TryParse(northStr, NumberStyles.Float, CultureInfo.InvariantCulture, out double north))
                     North = north;
 
                 string startMonStr = doc.Strings.GetValue("DorroNex_StartMon");
@@ -204,52 +206,52 @@ namespace DorroNex.ViewModels
                 // default.
                 string windVectorXStr = doc.Strings.GetValue("DorroNex_WindVector_X");
                 double windVectorX = 1.0;
-                if (!string.IsNullOrEmpty(windVectorXStr) && double.TryParse(windVectorXStr, out windVectorX))
-                    windVectorX = windVectorX;
+                if (!string.IsNullOrEmpty(windVectorXStr) && double.TryParse(windVectorXStr, NumberStyles.Float, CultureInfo.InvariantCulture, out double parsedX))
+                    windVectorX = parsedX;
 
                 string windVectorYStr = doc.Strings.GetValue("DorroNex_WindVector_Y");
                 double windVectorY = 0.0;
-                if (!string.IsNullOrEmpty(windVectorYStr) && double.TryParse(windVectorYStr, out windVectorY))
-                    windVectorY = windVectorY;
+                if (!string.IsNullOrEmpty(windVectorYStr) && double.TryParse(windVectorYStr, NumberStyles.Float, CultureInfo.InvariantCulture, out double parsedY))
+                    windVectorY = parsedY;
 
                 string windVectorZStr = doc.Strings.GetValue("DorroNex_WindVector_Z");
                 double windVectorZ = 0.0;
-                if (!string.IsNullOrEmpty(windVectorZStr) && double.TryParse(windVectorZStr, out windVectorZ))
-                    windVectorZ = windVectorZ;
+                if (!string.IsNullOrEmpty(windVectorZStr) && double.TryParse(windVectorZStr, NumberStyles.Float, CultureInfo.InvariantCulture, out double parsedZ))
+                    windVectorZ = parsedZ;
 
                 // A single assignment for all three components, so listeners get one notification
                 // with the finished vector instead of three partial updates.
                 WindVector = new Model_Vector(windVectorX, windVectorY, windVectorZ);
 
                 string windwardStr = doc.Strings.GetValue("DorroNex_Windward");
-                if (!string.IsNullOrEmpty(windwardStr) && double.TryParse(windwardStr, out double windward))
+                if (!string.IsNullOrEmpty(windwardStr) && double.TryParse(windwardStr, NumberStyles.Float, CultureInfo.InvariantCulture, out double windward))
                     Windward = windward;
 
                 string leewardStr = doc.Strings.GetValue("DorroNex_Leeward");
-                if (!string.IsNullOrEmpty(leewardStr) && double.TryParse(leewardStr, out double leeward))
+                if (!string.IsNullOrEmpty(leewardStr) && double.TryParse(leewardStr, NumberStyles.Float, CultureInfo.InvariantCulture, out double leeward))
                     Leeward = leeward;
 
                 string sidesStr = doc.Strings.GetValue("DorroNex_Sides");
-                if (!string.IsNullOrEmpty(sidesStr) && double.TryParse(sidesStr, out double sides))
+                if (!string.IsNullOrEmpty(sidesStr) && double.TryParse(sidesStr, NumberStyles.Float, CultureInfo.InvariantCulture, out double sides))
                     Sides = sides;
 
                 string heightStr = doc.Strings.GetValue("DorroNex_Height");
-                if (!string.IsNullOrEmpty(heightStr) && double.TryParse(heightStr, out double height))
+                if (!string.IsNullOrEmpty(heightStr) && double.TryParse(heightStr, NumberStyles.Float, CultureInfo.InvariantCulture, out double height))
                     Height = height;
 
                 string meshSizeOfMeshingStr = doc.Strings.GetValue("DorroNex_MeshSizeOfMeshing");
                 if (!string.IsNullOrEmpty(meshSizeOfMeshingStr) &&
-                    double.TryParse(meshSizeOfMeshingStr, out double meshSizeOfMeshing))
+                    double.TryParse(meshSizeOfMeshingStr, NumberStyles.Float, CultureInfo.InvariantCulture, out double meshSizeOfMeshing))
                     MeshSizeOfMeshing = meshSizeOfMeshing;
 
                 string meshSizeOfProbeStr = doc.Strings.GetValue("DorroNex_MeshSizeOfProbe");
                 if (!string.IsNullOrEmpty(meshSizeOfProbeStr) &&
-                    double.TryParse(meshSizeOfProbeStr, out double meshSizeOfProbe))
+                    double.TryParse(meshSizeOfProbeStr, NumberStyles.Float, CultureInfo.InvariantCulture, out double meshSizeOfProbe))
                     MeshSizeOfProbe = meshSizeOfProbe;
 
                 string heightofSampleStr = doc.Strings.GetValue("DorroNex_HeightofSample");
                 if (!string.IsNullOrEmpty(heightofSampleStr) &&
-                    double.TryParse(heightofSampleStr, out double heightofSample))
+                    double.TryParse(heightofSampleStr, NumberStyles.Float, CultureInfo.InvariantCulture, out double heightofSample))
                     HeightofSample = heightofSample;
 
                 string cpuNumberStr = doc.Strings.GetValue("DorroNex_CpuNumber");
@@ -342,6 +344,7 @@ namespace DorroNex.ViewModels
             set
             {
                 m_use_multiple_counters = UseMultipleCounters.GetValueOrDefault();
+                Settings.SetBool(nameof(UseMultipleCounters), value.GetValueOrDefault());
                 SetProperty(value.GetValueOrDefault(), ref m_use_multiple_counters, nameof(UseMultipleCounters));
             }
         }
@@ -741,7 +744,8 @@ namespace DorroNex.ViewModels
         public void GroundRefToRhino()
         {
             RhinoDoc doc = RhinoDoc.ActiveDoc;
-            doc.Strings.SetString("groundref", Groundref.ToString());
+            if (doc == null) return;
+            doc.Strings.SetString("groundref", Groundref.ToString(CultureInfo.InvariantCulture));
             RhinoApp.WriteLine($"设置地面粗糙度:{Groundref}");
         }
 
@@ -789,6 +793,7 @@ namespace DorroNex.ViewModels
         public void DominMaxMinToRhino()
         {
             RhinoDoc doc = RhinoDoc.ActiveDoc;
+            if (doc == null) return;
             doc.Strings.SetString("domin_min", Domin_min.ToString());
             doc.Strings.SetString("domin_max", Domin_max.ToString());
         }
@@ -1012,23 +1017,23 @@ namespace DorroNex.ViewModels
             doc.Strings.SetString("DorroNex_EpwPath", EpwPath);
             doc.Strings.SetString("DorroNex_DdyPath", DdyPath);
             doc.Strings.SetString("DorroNex_StatPath", StatPath);
-            doc.Strings.SetString("DorroNex_North", North.ToString());
+            doc.Strings.SetString("DorroNex_North", North.ToString(CultureInfo.InvariantCulture));
             doc.Strings.SetString("DorroNex_StartMon", StartMon.ToString());
             doc.Strings.SetString("DorroNex_EndMon", EndMon.ToString());
             doc.Strings.SetString("DorroNex_StartDay", StartDay.ToString());
             doc.Strings.SetString("DorroNex_EndDay", EndDay.ToString());
             doc.Strings.SetString("DorroNex_StartHour", StartHour.ToString());
             doc.Strings.SetString("DorroNex_EndHour", EndHour.ToString());
-            doc.Strings.SetString("DorroNex_WindVector_X", WindVector.X.ToString());
-            doc.Strings.SetString("DorroNex_WindVector_Y", WindVector.Y.ToString());
-            doc.Strings.SetString("DorroNex_WindVector_Z", WindVector.Z.ToString());
-            doc.Strings.SetString("DorroNex_Windward", Windward.ToString());
-            doc.Strings.SetString("DorroNex_Leeward", Leeward.ToString());
-            doc.Strings.SetString("DorroNex_Sides", Sides.ToString());
-            doc.Strings.SetString("DorroNex_Height", Height.ToString());
-            doc.Strings.SetString("DorroNex_MeshSizeOfMeshing", MeshSizeOfMeshing.ToString());
-            doc.Strings.SetString("DorroNex_MeshSizeOfProbe", MeshSizeOfProbe.ToString());
-            doc.Strings.SetString("DorroNex_HeightofSample", HeightofSample.ToString());
+            doc.Strings.SetString("DorroNex_WindVector_X", WindVector.X.ToString(CultureInfo.InvariantCulture));
+            doc.Strings.SetString("DorroNex_WindVector_Y", WindVector.Y.ToString(CultureInfo.InvariantCulture));
+            doc.Strings.SetString("DorroNex_WindVector_Z", WindVector.Z.ToString(CultureInfo.InvariantCulture));
+            doc.Strings.SetString("DorroNex_Windward", Windward.ToString(CultureInfo.InvariantCulture));
+            doc.Strings.SetString("DorroNex_Leeward", Leeward.ToString(CultureInfo.InvariantCulture));
+            doc.Strings.SetString("DorroNex_Sides", Sides.ToString(CultureInfo.InvariantCulture));
+            doc.Strings.SetString("DorroNex_Height", Height.ToString(CultureInfo.InvariantCulture));
+            doc.Strings.SetString("DorroNex_MeshSizeOfMeshing", MeshSizeOfMeshing.ToString(CultureInfo.InvariantCulture));
+            doc.Strings.SetString("DorroNex_MeshSizeOfProbe", MeshSizeOfProbe.ToString(CultureInfo.InvariantCulture));
+            doc.Strings.SetString("DorroNex_HeightofSample", HeightofSample.ToString(CultureInfo.InvariantCulture));
             doc.Strings.SetString("DorroNex_CpuNumber", CpuNumber.ToString());
         }
     }

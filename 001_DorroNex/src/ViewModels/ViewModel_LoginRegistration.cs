@@ -204,7 +204,8 @@ namespace DorroNex.ViewModels
         private bool _isLoading = false;
         /// <summary>
         /// Also drives StatusMessage: true sets the busy text and false sets the ready text, so
-        /// each command's finally block leaves the ready text behind.
+        /// each command's finally block leaves the ready text behind, unless loading has already
+        /// ended (as after a registration that succeeds).
         /// </summary>
         public bool IsLoading
         {
@@ -348,7 +349,9 @@ namespace DorroNex.ViewModels
                 if (registerResult.Success)
                 {
                     // On success the dialog stays open; SwitchToLogin copies the new account into
-                    // the login form and flips the mode, which also clears all error text.
+                    // the login form and flips the mode, which also clears all error text. Loading
+                    // ends first, so the finally block leaves the success text in place.
+                    IsLoading = false;
                     StatusMessage = "注册成功";
 
                     // 注册成功后切换到登录模式并填充账号信息

@@ -4,6 +4,7 @@
  */
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using System.Globalization;
 using Rhino;
 using DorroNex.Models;
 
@@ -25,8 +26,8 @@ namespace DorroNex.ViewModels
                 var grefstr = doc.Strings.GetValue("groundref");
                 // A missing or non-numeric string falls back to 0.2, as does having no open
                 // document; the backing field is set directly, so no change notice fires during
-                // construction.
-                if (double.TryParse(grefstr, out var gref))
+                // construction. The text is read in the invariant culture that WriteToRhino uses.
+                if (double.TryParse(grefstr, NumberStyles.Float, CultureInfo.InvariantCulture, out var gref))
                 {
                     rp = new RadianceParameters(gref);
                 }
@@ -45,9 +46,10 @@ namespace DorroNex.ViewModels
         public void WriteToRhino()
         {
             RhinoDoc doc = Rhino.RhinoDoc.ActiveDoc;
-            // The value is stored as text by ToString, which TryParse reads back under the same
-            // current culture.
-            doc.Strings.SetString("groundref", Rp.GroundReflectance.ToString());
+            if (doc is null) return;
+            // The value is stored as invariant-culture text, so a document saved under one
+            // culture reads back the same under another.
+            doc.Strings.SetString("groundref", Rp.GroundReflectance.ToString(CultureInfo.InvariantCulture));
             RhinoApp.WriteLine($"设置地面粗糙度:{Rp.GroundReflectance}");
         }
     }

@@ -2,10 +2,10 @@
  * Loads a bundled JSON file of construction build-ups, lists its top-level keys as construction
  * names, and, when a name is selected, parses that entry's materials array into editable material
  * items. Saving captures the current material list under a name the user enters and adds it to an
- * in-memory collection of revised constructions. The export command writes that collection as one
- * JSON object, keyed by name and shaped like the source file, into a construction folder under the
- * user's roaming application data. The load command reads that same fixed file back and replaces
- * the collection. The source object, the selected materials and the revised collection are state
+ * in-memory collection of revised constructions. The export command writes that collection, with
+ * the file's constructions never loaded, as one JSON object, keyed by name and shaped like the
+ * source file, into a construction folder under the user's roaming application data. The load
+ * command reads that same fixed file back and replaces the collection. The source object, the selected materials and the revised collection are state
  * shared by the selection handler and all commands.
  */
 using CommunityToolkit.Mvvm.ComponentModel;
@@ -237,7 +237,22 @@ namespace DorroNex.ViewModels
                 Name = NewConstructionName,
                 Type = "OpaqueConstruction",
                 Identifier = NewConstructionName,
-                Materials = new List<MaterialItem>(SelectedMaterials)
+                // Each material is copied, so edits made after the save leave the saved
+                // construction as it was.
+                Materials = SelectedMaterials.Select(m => new MaterialItem
+                {
+                    Display_name = m.Display_name,
+                    Type = m.Type,
+                    Identifier = m.Identifier,
+                    Conductivity = m.Conductivity,
+                    Specific_heat = m.Specific_heat,
+                    Density = m.Density,
+                    Thermal_absorptance = m.Thermal_absorptance,
+                    Thickness = m.Thickness,
+                    Solar_absorptance = m.Solar_absorptance,
+                    Visible_absorptance = m.Visible_absorptance,
+                    Roughness = m.Roughness
+                }).ToList()
             };
 
             // 添加到修改后的构造集合
@@ -267,6 +282,13 @@ namespace DorroNex.ViewModels
                 MessageBox.Show("构造已删除", "成功", MessageBoxButton.OK, MessageBoxImage.Information);
             }
         }
+
+        /// <summary>
+        /// Constructions of the exported file that were never loaded into the collection, read by
+        /// the first export and written again by every export, so an export made without loading
+        /// first loses none of them. A load that reads the whole file empties it.
+        /// </summary>
+        private JObject unloadedConstructions;
 
         /// <summary>
         /// 导出JSON数据命令
@@ -344,8 +366,13 @@ namespace DorroNex.ViewModels
                 Directory.CreateDirectory(constructionsPath);
                 
                 // A single fixed file name is used, so each export replaces the whole previous
-                // file with the current collection.
+                // file with the current collection and the file's constructions never loaded.
                 string filePath = Path.Combine(constructionsPath, "ixviren_revisedconstruction.json");
+                unloadedConstructions ??= File.Exists(filePath) ? JObject.Parse(File.ReadAllText(filePath)) : new JObject();
+                foreach (JProperty earlier in unloadedConstructions.Properties())
+                {
+                    if (resultJson[earlier.Name] == null) resultJson[earlier.Name] = earlier.Value.DeepClone();
+                }
                 // Failures here or in creating the folder are caught below and reported, and the
                 // in-memory collection is left as it was.
                 File.WriteAllText(filePath, resultJson.ToString(Formatting.Indented));
@@ -439,6 +466,7 @@ namespace DorroNex.ViewModels
                     RevisedConstructions.Add(revisedConstruction);
                 }
 
+                unloadedConstructions = new JObject();
                 // The count covers exactly the constructions in the file, because the collection
                 // was cleared before the loop.
                 MessageBox.Show($"成功加载 {RevisedConstructions.Count} 个修改后的构造", "成功", MessageBoxButton.OK, MessageBoxImage.Information);

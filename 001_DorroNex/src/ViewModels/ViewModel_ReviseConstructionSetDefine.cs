@@ -4,7 +4,8 @@
  * stock set names and the identifier lists from JSON files next to the assembly and in the shared
  * standards folder under the user's application-data folder. Picking a stock set name fills the
  * selection properties from that set's JSON entry. The save command turns the current selections
- * into a new in-memory item, and export and load move the whole list to and from one fixed file.
+ * into a new in-memory item, and export and load move the whole list to and from one fixed file;
+ * export also keeps the file's sets that were never loaded.
  * Read failures during startup go only to debug output, while the commands report errors in
  * message boxes.
  */
@@ -394,6 +395,13 @@ namespace DorroNex.ViewModels
             }
         }
 
+        /// <summary>
+        /// Sets of the exported file that were never loaded into the list, read by the first
+        /// export and written again by every export, so an export made without loading first
+        /// loses none of them. A load that reads the whole file empties it.
+        /// </summary>
+        private Dictionary<string, JsonElement> unloadedSets;
+
         [RelayCommand]
         private void ExportToJson()
         {
@@ -417,9 +425,13 @@ namespace DorroNex.ViewModels
                     Directory.CreateDirectory(targetPath);
                 }
 
-                // Every export overwrites this one fixed file with the whole current list; sets
-                // that were removed from the list disappear from the file.
+                // Every export overwrites this one fixed file with the whole current list and the
+                // sets of the file that were never loaded; loaded sets that were removed from the
+                // list disappear from the file.
                 var filePath = Path.Combine(targetPath, "ixviren_constructionset.json");
+                unloadedSets ??= File.Exists(filePath)
+                    ? JsonDocument.Parse(File.ReadAllText(filePath)).RootElement.EnumerateObject().ToDictionary(p => p.Name, p => p.Value.Clone())
+                    : new Dictionary<string, JsonElement>();
                 
                 var options = new JsonSerializerOptions
                 {
@@ -430,7 +442,7 @@ namespace DorroNex.ViewModels
                 // runtime type. Member names are written verbatim, because no naming policy is
                 // set, which gives the snake_case keys that LoadRevisedConstructionSets reads
                 // back.
-                var dictionary = new Dictionary<string, object>();
+                var dictionary = unloadedSets.ToDictionary(p => p.Key, p => (object)p.Value);
                 foreach (var item in RevisedConstructionSets)
                 {
                     // Name is not written; on reload the dictionary key becomes both Name and
@@ -577,6 +589,7 @@ namespace DorroNex.ViewModels
                         }
                     }
                     
+                    unloadedSets = new Dictionary<string, JsonElement>();
                     // The count reflects the list after the load; for example, a file with three
                     // keys reports 3.
                     MessageBox.Show($"成功加载 {RevisedConstructionSets.Count} 个构造集", "加载成功", MessageBoxButton.OK, MessageBoxImage.Information);

@@ -168,10 +168,18 @@ namespace DorroNex.ViewModels
         }
 
         /// <summary>
+        /// Constructions of the exported file that were never loaded into the list, read by the
+        /// first export and written again by every export, so an export made without loading
+        /// first loses none of them. A load that reads the whole file empties it.
+        /// </summary>
+        private JObject unloadedWindowConstructions;
+
+        /// <summary>
         /// Builds one JSON object keyed by construction name. Each value carries display_name,
-        /// type, identifier and a materials array with shgc, vt and u_factor. The target file is
-        /// then overwritten with indented text, and any exception while building or writing is
-        /// caught and shown as an error message.
+        /// type, identifier and a materials array with shgc, vt and u_factor; the file's
+        /// constructions that were never loaded are kept. The target file is then overwritten with
+        /// indented text, and any exception while building or writing is caught and shown as an
+        /// error message.
         /// </summary>
         [RelayCommand]
         private void ExportWindowToJson()
@@ -217,6 +225,11 @@ namespace DorroNex.ViewModels
                 // LoadRevisedWindowConstructions rebuilds this same path, so the two must stay
                 // identical for a save and reload round trip.
                 string targetPath = System.IO.Path.Combine(appDataFolder, "ladybug_tools", "standards", "constructions", "ixviren_revisedwindowconstruction.json");
+                unloadedWindowConstructions ??= File.Exists(targetPath) ? JObject.Parse(File.ReadAllText(targetPath)) : new JObject();
+                foreach (JProperty earlier in unloadedWindowConstructions.Properties())
+                {
+                    if (jsonObject[earlier.Name] == null) jsonObject[earlier.Name] = earlier.Value.DeepClone();
+                }
                 
                 // 确保目录存在
                 System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(targetPath));
@@ -293,6 +306,7 @@ namespace DorroNex.ViewModels
                     RevisedWindowConstructions.Add(construction);
                 }
 
+                unloadedWindowConstructions = new JObject();
                 System.Windows.MessageBox.Show("修改后的窗体构造加载成功", "加载成功", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information);
             }
             catch (Exception ex)

@@ -169,13 +169,13 @@ namespace DorroNex.ViewModels
 
                     case UDFItme.Modifiers:
                         // Built-in ModifiersType names come first, then names read from every file
-                        // in the user's standards modifiers folder, each added only if not already
-                        // listed.
+                        // in the user's standards modifiers folder, when it exists, each added only
+                        // if not already listed.
                         var modifiers = ArrayToObCollection(Enum.GetNames(typeof(ModifiersType)));
                         var appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                         var modifiersFolder = Path.Combine(appData, "ladybug_tools", "standards", "modifiers");
                         var modifierNames = new List<string>();
-                        foreach (var filePath in Directory.GetFiles(modifiersFolder))
+                        foreach (var filePath in Directory.Exists(modifiersFolder) ? Directory.GetFiles(modifiersFolder) : Array.Empty<string>())
                         {
                             modifierNames.AddRange(JsonReader.GetModifiersNames(filePath, out _));
                         }

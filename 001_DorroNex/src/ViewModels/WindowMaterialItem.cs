@@ -1,10 +1,10 @@
 /*
  * Holds the editable properties of one window glazing material and renames it when a thermal or
  * optical value changes. SaveOriginalValues takes a snapshot of all six properties. After that,
- * each change to Shgc, Vt or U_factor that differs from its snapshot value runs
- * UpdateDisplayNameAndIdentifier, which appends the parameter key and the new value to both
- * Display_name and Identifier. Before the snapshot is taken, value changes leave both names
- * untouched.
+ * each change to Shgc, Vt or U_factor runs UpdateDisplayNameAndIdentifier, which drops that
+ * parameter's earlier suffix and, when the new value differs from its snapshot value, appends the
+ * parameter key and the new value to both Display_name and Identifier. Before the snapshot is
+ * taken, value changes leave both names untouched.
  */
 using CommunityToolkit.Mvvm.ComponentModel;
 using System;
@@ -47,17 +47,17 @@ namespace DorroNex.ViewModels
             originalValues["u_factor"] = U_factor;
         }
 
-        private void UpdateDisplayNameAndIdentifier(string paramName, object newValue)
+        private void UpdateDisplayNameAndIdentifier(string paramName, object oldValue, object newValue)
         {
             // Both values are boxed doubles, so Equals compares them by value. A change back to
-            // exactly the snapshot value counts as equal and leaves the current names as they are.
-            if (originalValues.TryGetValue(paramName, out var originalValue) && !Equals(newValue, originalValue))
+            // exactly the snapshot value gets no new suffix, and only the earlier one is dropped.
+            if (originalValues.TryGetValue(paramName, out var originalValue))
             {
                 // 格式: 原始名称_参数名新值
-                string newSuffix = $"_{paramName}{newValue}";
+                string newSuffix = Equals(newValue, originalValue) ? string.Empty : $"_{paramName}{newValue}";
 
                 // 更新显示名称
-                if (!Display_name.EndsWith(newSuffix))
+                if (newSuffix.Length == 0 || !Display_name.EndsWith(newSuffix))
                 {
                     if (originalValues["display_name"] is string originalDisplayName)
                     {
@@ -65,20 +65,16 @@ namespace DorroNex.ViewModels
                         {
                             // 先移除所有类似的后缀（以防万一）
                             string baseName = Display_name;
-                            // When the name already differs from the snapshot, at most one
-                            // trailing suffix is stripped. It is built from another numeric key
-                            // and that key's saved value, not its current one, and the break stops
-                            // at the first match.
-                            foreach (var key in originalValues.Keys)
+                            // When the name already differs from the snapshot, the suffix this
+                            // parameter got for its previous value is removed wherever it stands,
+                            // so the suffixes of the other parameters stay.
+                            if (!Equals(oldValue, originalValue))
                             {
-                                if (key != paramName && key != "display_name" && key != "identifier" && key != "type")
+                                string oldSuffix = $"_{paramName}{oldValue}";
+                                int at = baseName.LastIndexOf(oldSuffix);
+                                if (at >= 0)
                                 {
-                                    string oldSuffix = $"_{key}{originalValues[key]}";
-                                    if (baseName.EndsWith(oldSuffix))
-                                    {
-                                        baseName = baseName.Substring(0, baseName.Length - oldSuffix.Length);
-                                        break;
-                                    }
+                                    baseName = baseName.Remove(at, oldSuffix.Length);
                                 }
                             }
                             Display_name = baseName + newSuffix;
@@ -93,7 +89,7 @@ namespace DorroNex.ViewModels
                 }
 
                 // 更新标识符
-                if (!Identifier.EndsWith(newSuffix))
+                if (newSuffix.Length == 0 || !Identifier.EndsWith(newSuffix))
                 {
                     // The identifier goes through the same steps as the display name but is
                     // checked separately, so the two can carry different suffixes if either was
@@ -104,16 +100,13 @@ namespace DorroNex.ViewModels
                         {
                             // 先移除所有类似的后缀（以防万一）
                             string baseId = Identifier;
-                            foreach (var key in originalValues.Keys)
+                            if (!Equals(oldValue, originalValue))
                             {
-                                if (key != paramName && key != "display_name" && key != "identifier" && key != "type")
+                                string oldSuffix = $"_{paramName}{oldValue}";
+                                int at = baseId.LastIndexOf(oldSuffix);
+                                if (at >= 0)
                                 {
-                                    string oldSuffix = $"_{key}{originalValues[key]}";
-                                    if (baseId.EndsWith(oldSuffix))
-                                    {
-                                        baseId = baseId.Substring(0, baseId.Length - oldSuffix.Length);
-                                        break;
-                                    }
+                                    baseId = baseId.Remove(at, oldSuffix.Length);
                                 }
                             }
                             Identifier = baseId + newSuffix;
@@ -143,19 +136,19 @@ namespace DorroNex.ViewModels
         {
         }
 
-        partial void OnShgcChanged(double value)
+        partial void OnShgcChanged(double oldValue, double newValue)
         {
-            UpdateDisplayNameAndIdentifier("shgc", value);
+            UpdateDisplayNameAndIdentifier("shgc", oldValue, newValue);
         }
 
-        partial void OnVtChanged(double value)
+        partial void OnVtChanged(double oldValue, double newValue)
         {
-            UpdateDisplayNameAndIdentifier("vt", value);
+            UpdateDisplayNameAndIdentifier("vt", oldValue, newValue);
         }
 
-        partial void OnU_factorChanged(double value)
+        partial void OnU_factorChanged(double oldValue, double newValue)
         {
-            UpdateDisplayNameAndIdentifier("u_factor", value);
+            UpdateDisplayNameAndIdentifier("u_factor", oldValue, newValue);
         }
     }
 }

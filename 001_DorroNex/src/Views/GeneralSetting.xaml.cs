@@ -460,49 +460,58 @@ namespace DorroNex.Views
 
         private async void MenuItem_Click_CheckUpdateAsync(object sender, RoutedEventArgs e)
         {
-            var updateChecker = new UpdateChecker(null);
-            var updateDownloader = new UpdateDownloader();
-            var updateInstaller = new UpdateInstaller();
-
-            var updateInfo = await updateChecker.GetUpdateInfoAsync();
-
-            var latestVersion = new Version(updateInfo.version);
-            var currentVersion = new Version(DorroNexPlugin.Instance.Version);
-
-            if (latestVersion > currentVersion)
+            // A failed check, download or start (offline, a server error, a malformed version)
+            // is reported here, because an exception escaping an async void handler can end Rhino.
+            try
             {
-                string message = $"发现新版本 {updateInfo.version}，更新内容：{updateInfo.changelog}\n是否立即更新？";
-                var result = Eto.Forms.MessageBox.Show(message, "发现新版本", Eto.Forms.MessageBoxButtons.YesNo, Eto.Forms.MessageBoxType.Information);
-                if (result == Eto.Forms.DialogResult.Yes)
+                var updateChecker = new UpdateChecker(null);
+                var updateDownloader = new UpdateDownloader();
+                var updateInstaller = new UpdateInstaller();
+
+                var updateInfo = await updateChecker.GetUpdateInfoAsync();
+
+                var latestVersion = new Version(updateInfo.version);
+                var currentVersion = new Version(DorroNexPlugin.Instance.Version);
+
+                if (latestVersion > currentVersion)
                 {
-                    string downloadPath = Path.Combine(Path.GetTempPath(), "update.zip");
-                    if (await updateDownloader.DownloadUpdateAsync(updateInfo.downloadUrl, downloadPath))
+                    string message = $"发现新版本 {updateInfo.version}，更新内容：{updateInfo.changelog}\n是否立即更新？";
+                    var result = Eto.Forms.MessageBox.Show(message, "发现新版本", Eto.Forms.MessageBoxButtons.YesNo, Eto.Forms.MessageBoxType.Information);
+                    if (result == Eto.Forms.DialogResult.Yes)
                     {
-                        string subdir = "ixvirentemp";
-                        string currentdir = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), subdir);
-                        if (updateInstaller.InstallUpdate(downloadPath, Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), subdir))
+                        string downloadPath = Path.Combine(Path.GetTempPath(), "update.zip");
+                        if (await updateDownloader.DownloadUpdateAsync(updateInfo.downloadUrl, downloadPath))
                         {
-                            Eto.Forms.MessageBox.Show("更新已准备就绪，请关闭Rhino后覆盖文件以完成更新。", Eto.Forms.MessageBoxType.Information);
-                            Process.Start(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "FenteNo.exe"));
-                            RhinoApp.Exit();
+                            string subdir = "ixvirentemp";
+                            string currentdir = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), subdir);
+                            if (updateInstaller.InstallUpdate(downloadPath, Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), subdir))
+                            {
+                                Eto.Forms.MessageBox.Show("更新已准备就绪，请关闭Rhino后覆盖文件以完成更新。", Eto.Forms.MessageBoxType.Information);
+                                Process.Start(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "FenteNo.exe"));
+                                RhinoApp.Exit();
+                            }
+                            else
+                            {
+                                Eto.Forms.MessageBox.Show("安装更新失败。", Eto.Forms.MessageBoxType.Information);
+                            }
+                            // 清理下载的更新文件
+                            File.Delete(downloadPath);
                         }
                         else
                         {
-                            Eto.Forms.MessageBox.Show("安装更新失败。", Eto.Forms.MessageBoxType.Information);
+                            Eto.Forms.MessageBox.Show("下载更新失败。", Eto.Forms.MessageBoxType.Information);
                         }
-                        // 清理下载的更新文件
-                        File.Delete(downloadPath);
-                    }
-                    else
-                    {
-                        Eto.Forms.MessageBox.Show("下载更新失败。", Eto.Forms.MessageBoxType.Information);
-                    }
 
+                    }
+                }
+                else
+                {
+                    RhinoApp.WriteLine("当前版本" + this.Version + "为最新版！");
                 }
             }
-            else
+            catch (Exception ex)
             {
-                RhinoApp.WriteLine("当前版本" + this.Version + "为最新版！");
+                Eto.Forms.MessageBox.Show("检查更新失败：" + ex.Message, Eto.Forms.MessageBoxType.Error);
             }
         }
 

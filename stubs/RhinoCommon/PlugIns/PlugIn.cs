@@ -44,6 +44,8 @@ namespace Rhino
 
         public bool GetBool(string key, bool defaultValue) => m_values.TryGetValue(key, out object v) && v is bool b ? b : defaultValue;
 
+        public void SetBool(string key, bool value) => m_values[key] = value;
+
         public int GetInteger(string key, int defaultValue) => m_values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 
         public void SetInteger(string key, int value) => m_values[key] = value;
