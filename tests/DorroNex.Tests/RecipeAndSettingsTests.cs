@@ -124,7 +124,7 @@ namespace DorroNex.Tests
             Assert.Equal(3, (int)saved["StartMon"]);
             Assert.Equal(8, (int)saved["CpuNumber"]);
             Assert.Equal(workingDir, doc.Strings.GetValue("DorroNex_WorkingDir"));
-            Assert.Equal(12.5.ToString(), doc.Strings.GetValue("DorroNex_North"));
+            Assert.Equal("12.5", doc.Strings.GetValue("DorroNex_North"));
             Assert.Equal("3", doc.Strings.GetValue("DorroNex_StartMon"));
             Assert.Equal("8", doc.Strings.GetValue("DorroNex_CpuNumber"));
 

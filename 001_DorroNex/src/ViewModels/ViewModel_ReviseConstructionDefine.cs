@@ -5,8 +5,9 @@
  * in-memory collection of revised constructions. The export command writes that collection, with
  * the file's constructions never loaded, as one JSON object, keyed by name and shaped like the
  * source file, into a construction folder under the user's roaming application data. The load
- * command reads that same fixed file back and replaces the collection. The source object, the selected materials and the revised collection are state
- * shared by the selection handler and all commands.
+ * command reads that same fixed file back and replaces the collection. The source object, the
+ * selected materials and the revised collection are state shared by the selection handler and all
+ * commands.
  */
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
