@@ -2,7 +2,7 @@
  * Turns the plug-in's enum choices into library identifier strings, and reads JSON libraries of
  * constructions and modifiers from disk. Program types and construction sets are looked up in
  * static dictionaries keyed by enum. Modifiers and modifier sets go through switch-based extension
- * methods, and UDFItme values, cast to int, go through attributeTypes. JsonReader holds paths
+ * methods, and UDFItem values, cast to int, go through attributeTypes. JsonReader holds paths
  * fixed once at type initialization, either beside the executing assembly or under the user's
  * roaming application-data folder. Callers pass one of those paths to GetConstructionNames or
  * GetModifiersNames, which return the top-level keys or the identifier fields along with the
@@ -400,22 +400,22 @@ namespace DorroNex
         }
 
         /// <summary>
-        /// Keys are UDFItme values cast to int, so they run from 1 to 9 because the enum starts at
-        /// Program = 1; e.g. (int)UDFItme.WinwallRatio is 5 and maps to 'WinwallRatio'. Each value
-        /// repeats the member's name. No entry exists for 0, which is default(UDFItme), so the
+        /// Keys are UDFItem values cast to int, so they run from 1 to 9 because the enum starts at
+        /// Program = 1; e.g. (int)UDFItem.WinwallRatio is 5 and maps to 'WinwallRatio'. Each value
+        /// repeats the member's name. No entry exists for 0, which is default(UDFItem), so the
         /// indexer throws KeyNotFoundException for 0 and for any other int outside 1 to 9.
         /// </summary>
         public static readonly Dictionary<int, string> attributeTypes = new Dictionary<int, string>()
         {
-            { (int)UDFItme.Program, "Program"},
-            { (int)UDFItme.ConstructionSet, "ConstructionSet"},
-            { (int)UDFItme.FloorInf, "FloorInf"},
-            { (int)UDFItme.UwgBuildingType, "UwgBuildingType"},
-            { (int)UDFItme.WinwallRatio, "WinwallRatio"},
-            { (int)UDFItme.Modifiers, "Modifiers"},
-            { (int)UDFItme.ModifiersSet, "ModifiersSet"},
-            { (int)UDFItme.FaceType, "FaceType"},
-            { (int)UDFItme.Construction, "Construction"},
+            { (int)UDFItem.Program, "Program"},
+            { (int)UDFItem.ConstructionSet, "ConstructionSet"},
+            { (int)UDFItem.FloorInf, "FloorInf"},
+            { (int)UDFItem.UwgBuildingType, "UwgBuildingType"},
+            { (int)UDFItem.WinwallRatio, "WinwallRatio"},
+            { (int)UDFItem.Modifiers, "Modifiers"},
+            { (int)UDFItem.ModifiersSet, "ModifiersSet"},
+            { (int)UDFItem.FaceType, "FaceType"},
+            { (int)UDFItem.Construction, "Construction"},
         };
 
         /// <summary>
@@ -609,7 +609,7 @@ namespace DorroNex
 
         /// <summary>
         /// Sixteen building types with implicit values 0 to 15 in declaration order. Nothing in
-        /// Common maps them to strings; the UwgBuildingType member of UDFItme is a separate value
+        /// Common maps them to strings; the UwgBuildingType member of UDFItem is a separate value
         /// that only names the attribute.
         /// </summary>
         public enum UWGBuildingType
@@ -641,8 +641,8 @@ namespace DorroNex
         }
 
         /// <summary>
-        /// Surface categories with implicit values 0 to 3, with Wall as the default. UDFItme also
-        /// has a member named FaceType, reached as UDFItme.FaceType, while the bare name FaceType
+        /// Surface categories with implicit values 0 to 3, with Wall as the default. UDFItem also
+        /// has a member named FaceType, reached as UDFItem.FaceType, while the bare name FaceType
         /// inside Common means this enum.
         /// </summary>
         public enum FaceType
@@ -1046,10 +1046,10 @@ namespace DorroNex
         /// Attribute kinds numbered from 1, not 0: Program is 1 and each later member adds one,
         /// ending with Construction at 9. These numbers are the keys of attributeTypes.
         /// </summary>
-        public enum UDFItme
+        public enum UDFItem
         {
             /// <summary>
-            /// The explicit 1 makes default(UDFItme), value 0, an unnamed value that attributeTypes
+            /// The explicit 1 makes default(UDFItem), value 0, an unnamed value that attributeTypes
             /// has no key for.
             /// </summary>
             Program = 1,

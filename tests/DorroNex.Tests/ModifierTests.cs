@@ -28,7 +28,7 @@ namespace DorroNex.Tests
             Export(new GlassMod("clear_glass_088", 0.88, 1.52), new GlassMod3("tinted_glass", 0.6, 0.5, 0.3, 1.5));
 
             var define = new ViewModel_UserDefine();
-            HostSession.Capture(() => define.SelectedStatus = UDFItme.Modifiers);
+            HostSession.Capture(() => define.SelectedStatus = UDFItem.Modifiers);
             var items = define.ValueOfItems;
 
             Assert.Contains("clear_glass_088", items);

@@ -1,6 +1,6 @@
 /*
  * Colours every object that carries a chosen user-text attribute, so that objects sharing a value
- * share a colour. The command lists the UDFItme members and reads a number from the user. It turns
+ * share a colour. The command lists the UDFItem members and reads a number from the user. It turns
  * that number into a member name and uses the name as the user-string key. Two passes run over the
  * document objects. The first collects the distinct non-empty values; the second gives each object
  * its value's colour and commits it, so the colour table is complete before any object changes.
@@ -39,15 +39,15 @@ namespace DorroNex.Commands
             RhinoApp.WriteLine("可用的属性类型：");
             // Each name is parsed back to its member, so the printed number is the member's
             // underlying value, which is what the user types below.
-            foreach (string attr in Enum.GetNames(typeof(UDFItme)))
+            foreach (string attr in Enum.GetNames(typeof(UDFItem)))
             {
-                UDFItme udf = (UDFItme)Enum.Parse(typeof(UDFItme), attr);
+                UDFItem udf = (UDFItem)Enum.Parse(typeof(UDFItem), attr);
                 RhinoApp.WriteLine($"{(int)udf}: {attr}");
             }
 
             // 创建获取整数的Get对象
             GetInteger getInteger = new GetInteger();
-            getInteger.SetCommandPrompt($"请输入属性类型编号(1-{Enum.GetValues(typeof(UDFItme)).Length})");
+            getInteger.SetCommandPrompt($"请输入属性类型编号(1-{Enum.GetValues(typeof(UDFItem)).Length})");
             getInteger.SetDefaultInteger(1);
             getInteger.SetLowerLimit(1, false);
             // Input is limited to 1 through Common.attributeTypes.Count; GetInteger refuses values
@@ -63,7 +63,7 @@ namespace DorroNex.Commands
             int indexAttribute = getInteger.Number();
             // A number that matches no member becomes its own digits as a string, and that string
             // then serves as the user-string key.
-            string selectedAttribute = ((UDFItme)indexAttribute).ToString();
+            string selectedAttribute = ((UDFItem)indexAttribute).ToString();
             
             // 获取所有对象
             var objects = doc.Objects;

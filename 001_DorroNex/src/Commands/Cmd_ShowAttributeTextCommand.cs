@@ -2,7 +2,7 @@
  * Labels each object that carries a chosen user-text attribute with a text annotation of its
  * value, placed at the centre of the object's bounding box. Labels from an earlier run are found
  * through a named group and deleted first. New labels join that group so the next run can remove
- * them. The order is: list the UDFItme members, read a number, clear old labels, check that some
+ * them. The order is: list the UDFItem members, read a number, clear old labels, check that some
  * object has the attribute, then create, group and commit one text per object.
  */
 using Rhino;
@@ -40,7 +40,7 @@ namespace DorroNex.Commands
         {
             // 显示可用的属性类型
             RhinoApp.WriteLine("可用的属性类型：");
-            foreach (UDFItme attr in Enum.GetValues(typeof(UDFItme)))
+            foreach (UDFItem attr in Enum.GetValues(typeof(UDFItem)))
             {
                 RhinoApp.WriteLine($"{(int)attr}: {attr.ToString()}");
             }
@@ -50,8 +50,8 @@ namespace DorroNex.Commands
             getInteger.SetCommandPrompt($"请输入属性类型编号(1-{attributeTypes.Count})");
             getInteger.SetDefaultInteger(1);
             getInteger.SetLowerLimit(1, false);
-            // Accepted input runs from 1 to the number of UDFItme members.
-            getInteger.SetUpperLimit(Enum.GetValues(typeof(UDFItme)).Length, false);
+            // Accepted input runs from 1 to the number of UDFItem members.
+            getInteger.SetUpperLimit(Enum.GetValues(typeof(UDFItem)).Length, false);
 
             // 等待用户输入
             GetResult result = getInteger.Get();
@@ -63,7 +63,7 @@ namespace DorroNex.Commands
 
             // 获取用户的选择
             int indexAttribute = getInteger.Number();
-            string selectedAttribute = ((UDFItme)indexAttribute).ToString();
+            string selectedAttribute = ((UDFItem)indexAttribute).ToString();
 
             // 获取所有对象
             var objects = doc.Objects;

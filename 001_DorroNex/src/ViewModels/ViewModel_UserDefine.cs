@@ -29,10 +29,10 @@ namespace DorroNex.ViewModels
     public partial class ViewModel_UserDefine : ObservableObject
     {
         /// <summary>
-        /// Exposes every UDFItme value for binding, so the view can offer each attribute kind that
+        /// Exposes every UDFItem value for binding, so the view can offer each attribute kind that
         /// SelectedStatus may take.
         /// </summary>
-        public Array StatusValues => Enum.GetValues(typeof(UDFItme));
+        public Array StatusValues => Enum.GetValues(typeof(UDFItem));
 
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace DorroNex.ViewModels
             {
                 switch (SelectedStatus)
                 {
-                    case UDFItme.Program:
+                    case UDFItem.Program:
                         // Names from both files are appended without removing duplicates, so a
                         // name present in both appears twice.
                         var re_jgj = JsonReader.GetConstructionNames(JsonReader.jgjjson, out _);
@@ -76,7 +76,7 @@ namespace DorroNex.ViewModels
                         }
                         return combine;
 
-                    case UDFItme.ConstructionSet:
+                    case UDFItem.ConstructionSet:
                         var _sets = new ObservableCollection<string>();
                         // Set names come from every JSON file in the Resource/set folder beside
                         // the running assembly.
@@ -154,20 +154,20 @@ namespace DorroNex.ViewModels
                         }
                         return _sets;
 
-                    case UDFItme.FloorInf:
+                    case UDFItem.FloorInf:
                         // FloorInf is typed by hand in the syntax described by DescriptionOfItem,
                         // so no list is offered.
                         return null;
 
-                    case UDFItme.UwgBuildingType:
+                    case UDFItem.UwgBuildingType:
                         return ArrayToObCollection(Enum.GetNames(typeof(UWGBuildingType)));
 
-                    case UDFItme.WinwallRatio:
+                    case UDFItem.WinwallRatio:
                         // Window-to-wall ratios are also typed by hand, as four comma-separated
                         // numbers.
                         return null;
 
-                    case UDFItme.Modifiers:
+                    case UDFItem.Modifiers:
                         // Built-in ModifiersType names come first, then names read from every file
                         // in the user's standards modifiers folder, when it exists, each added only
                         // if not already listed.
@@ -186,13 +186,13 @@ namespace DorroNex.ViewModels
                         }
                         return modifiers;
 
-                    case UDFItme.ModifiersSet:
+                    case UDFItem.ModifiersSet:
                         return ArrayToObCollection(Enum.GetNames(typeof(ModifiersSetType)));
 
-                    case UDFItme.FaceType:
+                    case UDFItem.FaceType:
                         return ArrayToObCollection(Enum.GetNames(typeof(FaceType)));
 
-                    case UDFItme.Construction:
+                    case UDFItem.Construction:
                         // Each call returns the construction names of one file and also hands back
                         // the parsed JObject, which is kept for the materials lookup.
                         var re_my = JsonReader.GetConstructionNames(JsonReader.opaqueconstructionfile, out var opaqueJObject);
@@ -327,35 +327,35 @@ namespace DorroNex.ViewModels
                 // breaks out to the empty string below.
                 switch (SelectedStatus)
                 {
-                    case UDFItme.Program:
+                    case UDFItem.Program:
                         return "说明：请选择建筑功能（能耗分析）";
-                    case UDFItme.ConstructionSet:
+                    case UDFItem.ConstructionSet:
                         return "说明：请选择构造集（能耗分析）";
 
-                    case UDFItme.FloorInf:
+                    case UDFItem.FloorInf:
                         // The FloorInf syntax is count@height, with a bare @height covering all
                         // remaining floors: ["1@5", "2@4", "@3"] gives a 5-unit first floor, two
                         // 4-unit floors, then 3-unit floors for the rest.
                         return "说明：以\"2@4\"为例，该输入表示生成2个高度为4单位的楼层。若仅输入\"@3\"，则所有楼层高度均设置为3单位。通过顺序排列此类文本字符串，可实现楼层的相应划分。例如，序列[\"1@5\", \"2@4\", \"@3\"]将产生：首层高度5单位，随后两层各4单位，其余所有楼层保持3单位高度。";
 
-                    case UDFItme.UwgBuildingType:
+                    case UDFItem.UwgBuildingType:
                         break;
 
-                    case UDFItme.WinwallRatio:
+                    case UDFItem.WinwallRatio:
                         // Ratios are given per orientation in the order n,e,s,w, e.g.
                         // 0.6,0.5,0.3,0.4.
                         return "说明：窗墙比输入格式为：n,e,s,w  例:0.6,0.5,0.3,0.4";
 
-                    case UDFItme.Modifiers:
+                    case UDFItem.Modifiers:
                         return "说明：请选择光照分析用材质";
 
-                    case UDFItme.ModifiersSet:
+                    case UDFItem.ModifiersSet:
                         return "说明：请选择光照分析用材质集";
 
-                    case UDFItme.FaceType:
+                    case UDFItem.FaceType:
                         return "说明：请指定Face的类型";
 
-                    case UDFItme.Construction:
+                    case UDFItem.Construction:
                         return "说明：请选择构造（能耗分析）";
 
                 }
@@ -409,17 +409,17 @@ namespace DorroNex.ViewModels
                 var _strvalue = SelectValue.ToString();
                 switch (this.SelectedStatus)
                 {
-                    case UDFItme.Program:
+                    case UDFItem.Program:
                         break;
-                    case UDFItme.ConstructionSet:
+                    case UDFItem.ConstructionSet:
                         break;
-                    case UDFItme.FloorInf:
+                    case UDFItem.FloorInf:
                         break;
-                    case UDFItme.UwgBuildingType:
+                    case UDFItem.UwgBuildingType:
                         break;
-                    case UDFItme.WinwallRatio:
+                    case UDFItem.WinwallRatio:
                         break;
-                    case UDFItme.Modifiers:
+                    case UDFItem.Modifiers:
                         // A case-insensitive match to a ModifiersType name is stored as the name
                         // GetModifiersName gives for that enum value; any other text, such as a
                         // name read from a user modifiers file, is stored unchanged.
@@ -434,13 +434,13 @@ namespace DorroNex.ViewModels
                         }
 
                         break;
-                    case UDFItme.ModifiersSet:
+                    case UDFItem.ModifiersSet:
                         // ModifiersSet choices are listed as ModifiersSetType names, so the text
                         // is parsed back to the enum and mapped through GetModifiersSetName.
                         _strvalue = Common.GetModifiersSetName((ModifiersSetType)Enum.Parse(typeof(ModifiersSetType), _strvalue));
 
                         break;
-                    case UDFItme.Construction:
+                    case UDFItem.Construction:
                         break;
                     default:
                         break;
@@ -498,7 +498,7 @@ namespace DorroNex.ViewModels
                 }
 
                 // 根据对象几何类型添加对应属性
-                foreach (string type in Enum.GetNames(typeof(UDFItme)))
+                foreach (string type in Enum.GetNames(typeof(UDFItem)))
                 {
                     // Only kinds still empty on the object get a default, so the value just
                     // written is never replaced. Breps and extrusions get Program,
@@ -508,41 +508,41 @@ namespace DorroNex.ViewModels
                     // and adds the default Modifiers and Construction.
                     if (string.IsNullOrEmpty(objRef.Object().Attributes.GetUserString(type)))
                     {
-                        switch ((UDFItme)Enum.Parse(typeof(UDFItme), type))
+                        switch ((UDFItem)Enum.Parse(typeof(UDFItem), type))
                         {
-                            case UDFItme.Program:
+                            case UDFItem.Program:
                                 if (islb)
                                     objRef.Object().Attributes.SetUserString(type, "1980_2004::LargeOffice::OpenOffice");
                                 break;
-                            case UDFItme.ConstructionSet:
+                            case UDFItem.ConstructionSet:
                                 if (islb)
                                     objRef.Object().Attributes.SetUserString(type, "2004::ClimateZone5::Metal Building");
                                 break;
-                            case UDFItme.FloorInf:
+                            case UDFItem.FloorInf:
                                 if (islb)
                                     objRef.Object().Attributes.SetUserString(type, "@3.3");
                                 break;
-                            case UDFItme.UwgBuildingType:
+                            case UDFItem.UwgBuildingType:
                                 if (islb)
                                     objRef.Object().Attributes.SetUserString(type, "LargeOffice");
                                 break;
-                            case UDFItme.WinwallRatio:
+                            case UDFItem.WinwallRatio:
                                 if (islb)
                                     objRef.Object().Attributes.SetUserString(type, "0.2,0.2,0.2,0.2");
                                 break;
-                            case UDFItme.Modifiers:
+                            case UDFItem.Modifiers:
                                 if (!islb)
                                     objRef.Object().Attributes.SetUserString(type, "generic_wall_0.50");
                                 break;
-                            case UDFItme.ModifiersSet:
+                            case UDFItem.ModifiersSet:
                                 if (islb)
                                     objRef.Object().Attributes.SetUserString(type, "Generic_Exterior_Solar_Modifier_Set");
                                 break;
-                            case UDFItme.FaceType:
+                            case UDFItem.FaceType:
                                 if (!islb)
                                     objRef.Object().Attributes.SetUserString(type, "AirBoundary");
                                 break;
-                            case UDFItme.Construction:
+                            case UDFItem.Construction:
                                 if (!islb)
                                     objRef.Object().Attributes.SetUserString(type, "Generic Exterior Wall");
                                 break;
@@ -572,7 +572,7 @@ namespace DorroNex.ViewModels
         [ObservableProperty]
         [NotifyPropertyChangedFor(nameof(ValueOfItems))]
         [NotifyPropertyChangedFor(nameof(DescriptionOfItem))]
-        private UDFItme _selectedStatus;
+        private UDFItem _selectedStatus;
 
         /// <summary>
         /// Changing the chosen value refreshes DescriptionOfItemDetail, which looks that name up in
@@ -585,7 +585,7 @@ namespace DorroNex.ViewModels
         /// <summary>
         /// Echoes each newly selected kind to the command line.
         /// </summary>
-        partial void OnSelectedStatusChanged(UDFItme value)
+        partial void OnSelectedStatusChanged(UDFItem value)
         {
             RhinoApp.WriteLine(value.ToString());
         }
