@@ -2,7 +2,7 @@
  * Copies saved general settings from a JSON file onto this view model's properties, one key at a
  * time. A key that is present overwrites its property and an absent key keeps the current value,
  * so a partial file updates only what it names. Values are converted through their text form, and
- * RhinoToRhino runs once after every key has been handled. A conversion error stops the load,
+ * SaveToRhino runs once after every key has been handled. A conversion error stops the load,
  * keeps earlier assignments, and goes only to debug output.
  */
 using Newtonsoft.Json;
@@ -17,7 +17,7 @@ namespace DorroNex.ViewModels
     {
         public void LoadFromJson(string jsonfile)
         {
-            // A missing path returns with no property changed and RhinoToRhino not called.
+            // A missing path returns with no property changed and SaveToRhino not called.
             if (!File.Exists(jsonfile)) return;
             // This read sits outside the try, so an unreadable file throws to the caller instead
             // of being logged.
@@ -89,7 +89,7 @@ namespace DorroNex.ViewModels
                 if (deserializedObject.CpuNumber != null)
                     this.CpuNumber = Convert.ToInt32(deserializedObject.CpuNumber.ToString());
                 // Reached only when every key converted without error.
-                this.RhinoToRhino();
+                this.SaveToRhino();
             }
             catch (Exception ex)
             {

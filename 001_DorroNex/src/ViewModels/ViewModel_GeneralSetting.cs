@@ -5,7 +5,7 @@
  * LoadFromJson, then points any missing weather file at the plugin's Weather folder. Every
  * persisted property setter raises a change notification and calls AutoSaveAndUpdate. That call
  * writes the whole JSON file under WorkingDir and then rewrites every document entry through
- * RhinoToRhino. The isLoadingFromRhino flag holds back that save while document values are being
+ * SaveToRhino. The isLoadingFromRhino flag holds back that save while document values are being
  * applied, so document loading does not write a half-loaded state back.
  */
 using CommunityToolkit.Mvvm.Input;
@@ -171,7 +171,7 @@ namespace DorroNex.ViewModels
                     StatPath = statPath;
 
                 string northStr = doc.Strings.GetValue("DorroNex_North");
-                // RhinoToRhino writes decimal numbers in the invariant culture and they are read
+                // SaveToRhino writes decimal numbers in the invariant culture and they are read
                 // back here the same way, so a stored 12.5 comes back as 12.5 whatever culture
                 // saved or opens the document.
                 if (!string.IsNullOrEmpty(northStr) && double.TryParse(northStr, NumberStyles.Float, CultureInfo.InvariantCulture, out double north))
@@ -570,7 +570,7 @@ namespace DorroNex.ViewModels
         }
 
         /// <summary>
-        /// The setter replaces the whole object. Serialize and RhinoToRhino read X, Y and Z from
+        /// The setter replaces the whole object. Serialize and SaveToRhino read X, Y and Z from
         /// whichever instance is current at save time.
         /// </summary>
         private Model_Vector windVector = new Model_Vector(1, 0, 0);
@@ -994,17 +994,17 @@ namespace DorroNex.ViewModels
 
             string json = Newtonsoft.Json.JsonConvert.SerializeObject(result_, Newtonsoft.Json.Formatting.Indented);
             // WriteAllText replaces any existing file. Nothing here catches an IO exception, so it
-            // propagates out of the calling setter and RhinoToRhino does not run.
+            // propagates out of the calling setter and SaveToRhino does not run.
             File.WriteAllText(exportjsonfile, json);
 
             // 保存到Rhino文档中
-            RhinoToRhino();
+            SaveToRhino();
         }
 
         /// <summary>
         /// 保存设置到Rhino文档中
         /// </summary>
-        private void RhinoToRhino()
+        private void SaveToRhino()
         {
             RhinoDoc doc = RhinoDoc.ActiveDoc;
             // With no active document, the JSON file has already been written and only the
