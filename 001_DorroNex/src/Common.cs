@@ -342,17 +342,17 @@ namespace DorroNex
             };
         /// <summary>
         /// Extension method, called as value.GetModifiersName(); it returns the modifier identifier
-        /// for that member even though the parameter is named material. Names come out in lower
-        /// snake case, and the trailing number that the member spells with underscores becomes a
-        /// decimal; e.g. GenericExteriorWindowVis_0_64 gives 'generic_exterior_window_vis_0.64'.
+        /// for that member. Names come out in lower snake case, and the trailing number that the
+        /// member spells with underscores becomes a decimal; e.g. GenericExteriorWindowVis_0_64
+        /// gives 'generic_exterior_window_vis_0.64'.
         /// </summary>
-        public static string GetModifiersName(this ModifiersType material)
+        public static string GetModifiersName(this ModifiersType modifier)
         {
             // The discard arm catches any value without a named arm, such as an integer cast to
             // ModifiersType outside 0 to 18, and yields string.Empty instead of throwing, unlike
             // GetModifiersSetName below. A member added to ModifiersType without its own arm
             // therefore silently maps to an empty string, so an empty result means no arm matched.
-            return material switch
+            return modifier switch
             {
                 ModifiersType.AirBoundary => "air_boundary",
                 ModifiersType.Black => "black",
@@ -555,9 +555,8 @@ namespace DorroNex
             /// </summary>
             public static List<string> GetModifiersNames(string filePath, out JObject jsonobject)
             {
-                // Despite its name, this list collects modifier identifiers, one per top-level
-                // property, in file order.
-                List<string> constructionNames = new List<string>();
+                // Collects modifier identifiers, one per top-level property, in file order.
+                List<string> modifierNames = new List<string>();
                 // Declared before the try so it can be returned through the out parameter once
                 // parsing and collection succeed.
                 JObject data;
@@ -583,7 +582,7 @@ namespace DorroNex
                         // and any identifiers already gathered are dropped. For a string token,
                         // ToString gives the bare text without JSON quotes; a numeric identifier
                         // comes back as its text form.
-                        constructionNames.Add(property.Value["identifier"].ToString());
+                        modifierNames.Add(property.Value["identifier"].ToString());
                     }
                 }
                 catch (Exception ex)
@@ -603,7 +602,7 @@ namespace DorroNex
                 // The returned object is the full parsed file, keyed by the original property
                 // names, not by the identifiers in the list.
                 jsonobject = data;
-                return constructionNames;
+                return modifierNames;
             }
         }
 
