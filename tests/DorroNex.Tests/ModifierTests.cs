@@ -19,7 +19,7 @@ namespace DorroNex.Tests
         private static readonly string ModifiersFolder = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ladybug_tools", "standards", "modifiers");
 
-        private static void Export(params IModifier[] modifiers) => new ModifierManager(modifiers.ToList()).Excute();
+        private static void Export(params IModifier[] modifiers) => new ModifierManager(modifiers.ToList()).Execute();
 
         [Fact]
         public void Exported_glass_modifiers_are_listed_under_modifiers_in_the_define_panel()

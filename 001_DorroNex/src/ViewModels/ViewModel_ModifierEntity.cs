@@ -161,9 +161,9 @@ namespace DorroNex.ViewModels
                 // 使用ModifierManager导出
                 var modifierManager = new ModifierManager(ModifierEntities.ToList());
                 // ModifierManager works on a copy made by ToList, so later edits to the collection
-                // do not change its list, and success is reported only if Excute returns without
+                // do not change its list, and success is reported only if Execute returns without
                 // throwing.
-                modifierManager.Excute();
+                modifierManager.Execute();
                 
                 MessageBox.Show("Modifier导出成功", "成功", MessageBoxButton.OK, MessageBoxImage.Information);
             }

@@ -21,7 +21,7 @@ namespace DorroNex.GelPanel.Config
             _modifiers = modifiers;
         }
 
-        public void Excute()
+        public void Execute()
         {
             string modifiersFolder = Path.Combine(Common.JsonReader.roamingdir, "ladybug_tools", "standards", "modifiers");
             Directory.CreateDirectory(modifiersFolder);

@@ -286,7 +286,7 @@ namespace DorroNex.Models.Recipe
         {
             List<Rhino.DocObjects.RhinoObject> rhinoObjects = new List<Rhino.DocObjects.RhinoObject>();
 
-            // The names come from the base instance fields _layerInlet, _layoutlet and _layRoom.
+            // The names come from the base instance fields _layerInlet, _layOutlet and _layRoom.
             // Changing those fields on an instance changes both what is checked and what the
             // message names.
             bool InletExist = RhinoFunc.GetObjectsByLayers(_layerInlet, out rhinoObjects);
@@ -297,10 +297,10 @@ namespace DorroNex.Models.Recipe
                 return false;
             }
 
-            bool OutExist = RhinoFunc.GetObjectsByLayers(_layoutlet, out rhinoObjects);
+            bool OutExist = RhinoFunc.GetObjectsByLayers(_layOutlet, out rhinoObjects);
             if (!OutExist)
             {
-                WhyIsNotValid = "未设置速度出口图层" + _layoutlet + ",请检查后重试!";
+                WhyIsNotValid = "未设置速度出口图层" + _layOutlet + ",请检查后重试!";
                 return false;
             }
 

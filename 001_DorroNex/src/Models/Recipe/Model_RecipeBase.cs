@@ -71,20 +71,20 @@ namespace DorroNex.Models.Recipe
         /// <summary>
         /// 程序集位置
         /// </summary>
-        public string AssenbleLocation { get => Assembly.GetExecutingAssembly().Location; }
+        public string AssemblyLocation { get => Assembly.GetExecutingAssembly().Location; }
 
 
         /// <summary>
         /// 程序集目录
         /// </summary>
-        public string AssemblyDir { get => Path.GetDirectoryName(AssenbleLocation); }
+        public string AssemblyDir { get => Path.GetDirectoryName(AssemblyLocation); }
 
         /// <summary>
         /// Layer names used by the derived IsValide checks. They are public instance fields, so
         /// each recipe holds its own copy that can be changed independently.
         /// </summary>
         public string _layerInlet = "ixvirencfd::inlet";
-        public string _layoutlet = "ixvirencfd::outlet";
+        public string _layOutlet = "ixvirencfd::outlet";
         public string _layRoom = "ixvirenbem::room";
         public string _layTarget = "ixvirenlbt::target";
 
