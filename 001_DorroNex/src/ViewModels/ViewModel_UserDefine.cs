@@ -63,21 +63,21 @@ namespace DorroNex.ViewModels
                     case UDFItem.Program:
                         // Names from both files are appended without removing duplicates, so a
                         // name present in both appears twice.
-                        var re_jgj = JsonReader.GetConstructionNames(JsonReader.jgjjson, out _);
-                        var re_gb = JsonReader.GetConstructionNames(JsonReader.gbjson, out _);
-                        var combine = new ObservableCollection<string>();
-                        foreach (var re in re_jgj)
+                        var jgjNames = JsonReader.GetConstructionNames(JsonReader.jgjjson, out _);
+                        var gbNames = JsonReader.GetConstructionNames(JsonReader.gbjson, out _);
+                        var programNames = new ObservableCollection<string>();
+                        foreach (var name in jgjNames)
                         {
-                            combine.Add(re);
+                            programNames.Add(name);
                         }
-                        foreach (var re in re_gb)
+                        foreach (var name in gbNames)
                         {
-                            combine.Add(re);
+                            programNames.Add(name);
                         }
-                        return combine;
+                        return programNames;
 
                     case UDFItem.ConstructionSet:
-                        var _sets = new ObservableCollection<string>();
+                        var setNames = new ObservableCollection<string>();
                         // Set names come from every JSON file in the Resource/set folder beside
                         // the running assembly.
                         var setFolder = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Resource", "set");
@@ -95,9 +95,9 @@ namespace DorroNex.ViewModels
                                         var setJObject = JObject.Parse(File.ReadAllText(setFile));
                                         foreach (var property in setJObject.Properties())
                                         {
-                                            if (!_sets.Contains(property.Name))
+                                            if (!setNames.Contains(property.Name))
                                             {
-                                                _sets.Add(property.Name);
+                                                setNames.Add(property.Name);
                                             }
                                         }
                                     }
@@ -106,16 +106,16 @@ namespace DorroNex.ViewModels
                                         // A file that cannot be read or parsed still contributes
                                         // its file name, without extension, as a set name.
                                         var setName = Path.GetFileNameWithoutExtension(setFile);
-                                        if (!_sets.Contains(setName))
+                                        if (!setNames.Contains(setName))
                                         {
-                                            _sets.Add(setName);
+                                            setNames.Add(setName);
                                         }
                                     }
                                 }
                                 // When the folder yields no names, or listing it throws, the
                                 // built-in ConstructionSetType names are returned instead and the
                                 // per-user file below is not read.
-                                if (_sets.Count == 0)
+                                if (setNames.Count == 0)
                                 {
                                     return ArrayToObCollection(Enum.GetNames(typeof(ConstructionSetType)));
                                 }
@@ -142,9 +142,9 @@ namespace DorroNex.ViewModels
                                 var userSetJObject = JObject.Parse(File.ReadAllText(userSetFile));
                                 foreach (var property in userSetJObject.Properties())
                                 {
-                                    if (!_sets.Contains(property.Name))
+                                    if (!setNames.Contains(property.Name))
                                     {
-                                        _sets.Add(property.Name);
+                                        setNames.Add(property.Name);
                                     }
                                 }
                             }
@@ -152,7 +152,7 @@ namespace DorroNex.ViewModels
                             {
                             }
                         }
-                        return _sets;
+                        return setNames;
 
                     case UDFItem.FloorInf:
                         // FloorInf is typed by hand in the syntax described by DescriptionOfItem,
@@ -195,49 +195,49 @@ namespace DorroNex.ViewModels
                     case UDFItem.Construction:
                         // Each call returns the construction names of one file and also hands back
                         // the parsed JObject, which is kept for the materials lookup.
-                        var re_my = JsonReader.GetConstructionNames(JsonReader.opaqueconstructionfile, out var opaqueJObject);
-                        var re_gb_window = JsonReader.GetConstructionNames(JsonReader.windowconstructionfile, out var windowJObject);
-                        var combine1 =
+                        var opaqueNames = JsonReader.GetConstructionNames(JsonReader.opaqueconstructionfile, out var opaqueJObject);
+                        var windowNames = JsonReader.GetConstructionNames(JsonReader.windowconstructionfile, out var windowJObject);
+                        var names09J9083 =
                             JsonReader.GetConstructionNames(JsonReader._09J9083constructionfile, out var _09J908JObject);
-                        var combine_rise =
+                        var risnNames =
                             JsonReader.GetConstructionNames(JsonReader.RISNconstructionfile, out var risnJObject);
-                        var combine_ixviren =
+                        var ixvirenNames =
                           JsonReader.GetConstructionNames(JsonReader.ixvirenconstructionfile, out var ixvirenJObject);
-                        var combine_ixviren_revised =
+                        var ixvirenRevisedNames =
                            JsonReader.GetConstructionNames(JsonReader.ixvirenrevisedconstructionfile, out var ixvirenRevisedJObject);
 
-                        var _return = new ObservableCollection<string>();
+                        var constructionNames = new ObservableCollection<string>();
                         // Names are appended without de-duplication, in the order opaque, window,
                         // RISN, 09J9083, then the two remaining sources; a null result from either
                         // of the last two adds nothing.
-                        foreach (var _var in re_my)
+                        foreach (var name in opaqueNames)
                         {
-                            _return.Add(_var);
+                            constructionNames.Add(name);
                         }
-                        foreach (var _var in re_gb_window)
+                        foreach (var name in windowNames)
                         {
-                            _return.Add(_var);
+                            constructionNames.Add(name);
                         }
-                        foreach (var _var in combine_rise)
+                        foreach (var name in risnNames)
                         {
-                            _return.Add(_var);
+                            constructionNames.Add(name);
                         }
-                        foreach (var _var in combine1)
+                        foreach (var name in names09J9083)
                         {
-                            _return.Add(_var);
+                            constructionNames.Add(name);
                         }
-                        if (combine_ixviren != null)
+                        if (ixvirenNames != null)
                         {
-                            foreach (var _var in combine_ixviren)
+                            foreach (var name in ixvirenNames)
                             {
-                                _return.Add(_var);
+                                constructionNames.Add(name);
                             }
                         }
-                        if (combine_ixviren_revised != null)
+                        if (ixvirenRevisedNames != null)
                         {
-                            foreach (var _var in combine_ixviren_revised)
+                            foreach (var name in ixvirenRevisedNames)
                             {
-                                _return.Add(_var);
+                                constructionNames.Add(name);
                             }
                         }
 
@@ -251,7 +251,7 @@ namespace DorroNex.ViewModels
                         IxvirenConstructionJObject = ixvirenJObject;
                         IxvirenRevisedConstructionJObject = ixvirenRevisedJObject;
 
-                        return _return;
+                        return constructionNames;
 
                     default:
                         return null;
@@ -406,7 +406,7 @@ namespace DorroNex.ViewModels
                 if (objRef == null) continue;
                 // Starts from the chosen text; only Modifiers and ModifiersSet translate it before
                 // it is stored.
-                var _strvalue = SelectValue.ToString();
+                var storedValue = SelectValue.ToString();
                 switch (this.SelectedStatus)
                 {
                     case UDFItem.Program:
@@ -423,21 +423,16 @@ namespace DorroNex.ViewModels
                         // A case-insensitive match to a ModifiersType name is stored as the name
                         // GetModifiersName gives for that enum value; any other text, such as a
                         // name read from a user modifiers file, is stored unchanged.
-                        bool _t = Enum.TryParse(typeof(ModifiersType), SelectValue.ToString(), true, out object _p);
-                        if (_t)
+                        if (Enum.TryParse(typeof(ModifiersType), SelectValue.ToString(), true, out object modifier))
                         {
-                            _strvalue = Common.GetModifiersName((ModifiersType)_p);
-                        }
-                        else
-                        {
-                            _strvalue = SelectValue.ToString();
+                            storedValue = Common.GetModifiersName((ModifiersType)modifier);
                         }
 
                         break;
                     case UDFItem.ModifiersSet:
                         // ModifiersSet choices are listed as ModifiersSetType names, so the text
                         // is parsed back to the enum and mapped through GetModifiersSetName.
-                        _strvalue = Common.GetModifiersSetName((ModifiersSetType)Enum.Parse(typeof(ModifiersSetType), _strvalue));
+                        storedValue = Common.GetModifiersSetName((ModifiersSetType)Enum.Parse(typeof(ModifiersSetType), storedValue));
 
                         break;
                     case UDFItem.Construction:
@@ -447,11 +442,11 @@ namespace DorroNex.ViewModels
                 }
                 // The key is the kind's enum name, so an object holds at most one value per kind
                 // and a new assignment replaces the old one.
-                objRef.Object().Attributes.SetUserString(SelectedStatus.ToString(), _strvalue);
+                objRef.Object().Attributes.SetUserString(SelectedStatus.ToString(), storedValue);
 
                 // Set only for Brep and Extrusion geometry; every other object type leaves it
                 // false, which selects the other default group below.
-                bool islb = false;
+                bool isBrepOrExtrusion = false;
 
                 // 获取对象的几何类型
 
@@ -468,7 +463,7 @@ namespace DorroNex.ViewModels
                     case ObjectType.Surface:
                         break;
                     case ObjectType.Brep:
-                        islb = true;
+                        isBrepOrExtrusion = true;
                         break;
                     case ObjectType.Mesh:
                         break;
@@ -489,7 +484,7 @@ namespace DorroNex.ViewModels
                     case ObjectType.ClipPlane:
                         break;
                     case ObjectType.Extrusion:
-                        islb = true;
+                        isBrepOrExtrusion = true;
                         break;
                     case ObjectType.AnyObject:
                         break;
@@ -511,39 +506,39 @@ namespace DorroNex.ViewModels
                         switch ((UDFItem)Enum.Parse(typeof(UDFItem), type))
                         {
                             case UDFItem.Program:
-                                if (islb)
+                                if (isBrepOrExtrusion)
                                     objRef.Object().Attributes.SetUserString(type, "1980_2004::LargeOffice::OpenOffice");
                                 break;
                             case UDFItem.ConstructionSet:
-                                if (islb)
+                                if (isBrepOrExtrusion)
                                     objRef.Object().Attributes.SetUserString(type, "2004::ClimateZone5::Metal Building");
                                 break;
                             case UDFItem.FloorInf:
-                                if (islb)
+                                if (isBrepOrExtrusion)
                                     objRef.Object().Attributes.SetUserString(type, "@3.3");
                                 break;
                             case UDFItem.UwgBuildingType:
-                                if (islb)
+                                if (isBrepOrExtrusion)
                                     objRef.Object().Attributes.SetUserString(type, "LargeOffice");
                                 break;
                             case UDFItem.WinwallRatio:
-                                if (islb)
+                                if (isBrepOrExtrusion)
                                     objRef.Object().Attributes.SetUserString(type, "0.2,0.2,0.2,0.2");
                                 break;
                             case UDFItem.Modifiers:
-                                if (!islb)
+                                if (!isBrepOrExtrusion)
                                     objRef.Object().Attributes.SetUserString(type, "generic_wall_0.50");
                                 break;
                             case UDFItem.ModifiersSet:
-                                if (islb)
+                                if (isBrepOrExtrusion)
                                     objRef.Object().Attributes.SetUserString(type, "Generic_Exterior_Solar_Modifier_Set");
                                 break;
                             case UDFItem.FaceType:
-                                if (!islb)
+                                if (!isBrepOrExtrusion)
                                     objRef.Object().Attributes.SetUserString(type, "AirBoundary");
                                 break;
                             case UDFItem.Construction:
-                                if (!islb)
+                                if (!isBrepOrExtrusion)
                                     objRef.Object().Attributes.SetUserString(type, "Generic Exterior Wall");
                                 break;
                             default:
