@@ -28,7 +28,7 @@ namespace DorroNex.Commands
             Instance = this;
         }
 
-        ///<summary>The только экземпляр команды.</summary>
+        ///<summary>The only instance of this command.</summary>
         public static Cmd_ColorByAttributeCommand Instance { get; private set; }
 
         public override string EnglishName => "ixviren_display_color";

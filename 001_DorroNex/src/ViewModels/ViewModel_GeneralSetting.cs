@@ -891,7 +891,7 @@ namespace DorroNex.ViewModels
         public void Selddy() => SelectFile("ddy", (path) => DdyPath = path);
         public void Selstat() => SelectFile("stat", (path) => StatPath = path);
         /// <summary>
-        /// 统一的文件选择方法，使用Eto.Form.OpenFileDialog
+        /// 统一的文件选择方法，使用Eto.Forms.OpenFileDialog
         /// </summary>
         /// <param name="fileType">文件类型（epw/ddy/stat）</param>
         /// <param name="setPathAction">设置路径的回调方法</param>
