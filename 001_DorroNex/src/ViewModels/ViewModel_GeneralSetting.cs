@@ -968,7 +968,7 @@ namespace DorroNex.ViewModels
             // An anonymous object: its property names become the JSON keys, and WindVector is
             // nested as an object with X, Y and Z. Groundref, Domin_min, Domin_max, Solvers and
             // SelectRecipe are not included.
-            var result_ = new
+            var settings = new
             {
                 WorkingDir,
                 EpwPath,
@@ -992,7 +992,7 @@ namespace DorroNex.ViewModels
                 CpuNumber
             };
 
-            string json = Newtonsoft.Json.JsonConvert.SerializeObject(result_, Newtonsoft.Json.Formatting.Indented);
+            string json = Newtonsoft.Json.JsonConvert.SerializeObject(settings, Newtonsoft.Json.Formatting.Indented);
             // WriteAllText replaces any existing file. Nothing here catches an IO exception, so it
             // propagates out of the calling setter and SaveToRhino does not run.
             File.WriteAllText(exportjsonfile, json);

@@ -516,11 +516,6 @@ namespace DorroNex.ViewModels
                 if (File.Exists(filePath))
                 {
                     var json = File.ReadAllText(filePath);
-                    var options = new JsonSerializerOptions
-                    {
-                        PropertyNameCaseInsensitive = true
-                    };
-                    
                     // Parsing happens before Clear, so malformed JSON throws while the old list is
                     // still intact.
                     using (var document = JsonDocument.Parse(json))

@@ -483,7 +483,6 @@ namespace DorroNex.Views
                         if (await updateDownloader.DownloadUpdateAsync(updateInfo.downloadUrl, downloadPath))
                         {
                             string subdir = "ixvirentemp";
-                            string currentdir = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), subdir);
                             if (updateInstaller.InstallUpdate(downloadPath, Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), subdir))
                             {
                                 Eto.Forms.MessageBox.Show("更新已准备就绪，请关闭Rhino后覆盖文件以完成更新。", Eto.Forms.MessageBoxType.Information);
