@@ -1,5 +1,5 @@
 /*
- * The construction editors (J10-J12) through the parts that touch no WPF type: the renaming of
+ * The construction editors through the parts that touch no WPF type: the renaming of
  * edited opaque and window materials, choosing a window construction in
  * ViewModel_ReviseWindowConstructionDefine and a construction set in
  * ViewModel_ReviseConstructionSetDefine, and the user's revised libraries offered for set slots.

@@ -1,5 +1,5 @@
 /*
- * Sign-in window (J15): ViewModel_LoginRegistration driven through its commands and properties as
+ * Sign-in window: ViewModel_LoginRegistration driven through its commands and properties as
  * LoginRegistrationView joins them, with AuthenticationService and the sign-in service stand-in
  * behind it. Covers register then sign in, wrong password and lockout, local input checks, a taken
  * name, and trial mode. Remember-me (Windows DPAPI) is left off.

@@ -1,5 +1,5 @@
 /*
- * Covers the glass modifiers (J17): GlassMod and GlassMod3 exported through ModifierManager land
+ * Covers the glass modifiers: GlassMod and GlassMod3 exported through ModifierManager land
  * in the user's ladybug_tools/standards/modifiers library, where ViewModel_UserDefine lists them
  * under Modifiers, with Radiance transmissivities computed from the transmittances entered.
  * (ViewModel_ModifierEntity's commands show WPF message boxes, so the manager is driven directly.)

@@ -1,5 +1,5 @@
 /*
- * The plug-in's load and its model commands (jobs J1-J7), run as the Rhino host stand-in runs them:
+ * The plug-in's load and its model commands, run as the Rhino host stand-in runs them:
  * OnLoad through Host.LoadPlugIn, commands through the host's command line. Also the FloorInf
  * rules that ixviren_splitbyfloors rests on.
  */
@@ -16,7 +16,7 @@ namespace DorroNex.Tests
 {
     public class PlugInCommandTests
     {
-        #region J1 load
+        #region load
 
         [Fact]
         public void J1_OnLoad_SetsMetres_LogsSignIn_RegistersPanel()
@@ -39,7 +39,7 @@ namespace DorroNex.Tests
 
         #endregion
 
-        #region J2 ixviren_addlayers
+        #region ixviren_addlayers
 
         [Fact]
         public void J2_AddLayers_MakesTheTreeOnce()
@@ -65,7 +65,7 @@ namespace DorroNex.Tests
 
         #endregion
 
-        #region J3 ixviren_setunits
+        #region ixviren_setunits
 
         [Fact]
         public void J3_SetUnits_MetresAndMillimetreTolerance()
@@ -82,7 +82,7 @@ namespace DorroNex.Tests
 
         #endregion
 
-        #region J4 ixviren_recolor
+        #region ixviren_recolor
 
         [Fact]
         public void J4_Recolor_HandsColourBackToLayer_CountsChanged()
@@ -103,7 +103,7 @@ namespace DorroNex.Tests
 
         #endregion
 
-        #region J5 ixviren_display_color
+        #region ixviren_display_color
 
         private static readonly string Programs = Model(
             """[0,0,0,10,10,10], "user": {"Program": "Office"}""",
@@ -140,7 +140,7 @@ namespace DorroNex.Tests
 
         #endregion
 
-        #region J6 ixviren_showAttributes
+        #region ixviren_showAttributes
 
         [Fact]
         public void J6_ShowAttributes_OneGroupedLabelPerObject_RerunReplaces()
@@ -160,7 +160,7 @@ namespace DorroNex.Tests
 
         #endregion
 
-        #region J7 ixviren_splitbyfloors
+        #region ixviren_splitbyfloors
 
         [Fact]
         public void J7_SplitByFloors_MakesNumberedFloorSolids_HidesSource()

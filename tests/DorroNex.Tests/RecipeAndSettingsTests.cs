@@ -1,7 +1,7 @@
 /*
- * Covers the panel's settings view model (J14: tgklbtpro.json in WorkingDir and the DorroNex_*
- * document strings, reloaded by a new view model; LoadFromJson on a partial file; J18:
- * GroundRefToRhino) and the analysis recipes of its solver list (J16: layer checks, instruction
+ * Covers the panel's settings view model (tgklbtpro.json in WorkingDir and the DorroNex_*
+ * document strings, reloaded by a new view model; LoadFromJson on a partial file;
+ * GroundRefToRhino) and the analysis recipes of its solver list (layer checks, instruction
  * text and names). The view model's default WorkingDir C:\dorronex is a relative folder here, and
  * its constructor saves into it, so each test runs with a fresh temporary current directory.
  */

@@ -1,5 +1,5 @@
 /*
- * The attribute tagging window (ixviren_define, J8) through its view model, as View_UserDefine
+ * The attribute tagging window (ixviren_define) through its view model, as View_UserDefine
  * binds it: the value list of each attribute kind (from the Resource files, the user's exported
  * libraries and the enums), the materials shown for a chosen construction, and AssignAttribute on
  * the pre-selected objects of the document.
